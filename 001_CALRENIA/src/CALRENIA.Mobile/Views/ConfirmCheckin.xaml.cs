@@ -1,0 +1,161 @@
+using CALRENIA.Services;
+using CALRENIA.ViewModels;
+using Plugin.Media;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using TMS.Dto;
+using Xamarin.Forms;
+using Xamarin.Forms.Maps;
+
+namespace CALRENIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ConfirmCheckin : ContentPage
+    {
+        private ConfirmCheckinViewModel loadingVM;
+        Button btnDelete;
+
+        #region property
+        RegisterModel chkStore;
+        IImageStoreService imgStoreSvc;
+        Image image;
+        #endregion property
+        public ConfirmCheckin(MstShippingPointModel shippingPointM)
+        {
+            InitializeComponent();
+            chkStore = new RegisterModel();
+
+            imgStoreSvc = new ImageStoreService();
+
+            loadingVM = new ConfirmCheckinViewModel();
+            loadingVM.ShippingPoint = shippingPointM;
+            BindingContext = loadingVM;
+        }
+
+        private async void btnConfirm_Clicked(object sender, EventArgs e)
+        {
+            var model = new RegisterViewModel();
+            var image = "";
+            var y_loc = 0.0;
+            ICheckInService registerService = new CheckInService();
+
+            if (chkStore != null)
+            {
+                model = registerService.MobileCheckIn(loadingVM.UserInfo.DriverInfo.CitizenId, loadingVM.ShippingPoint.ShippingCode
+                                                     , "REGISTER", image,  y_loc);
+
+                if (model != null)
+                {
+                    var regId = model.Registers.ToList()[0].Id;
+                    chkStore.Id = regId;
+                    var result = await imgStoreSvc.CheckIn(chkStore);
+
+                    if (result)
+                    {
+                        await DisplayAlert("  ", "ลงทะเบียนสำเร็จ", "ปิด");
+                        Application.Current.MainPage = new NavigationPage(new DriverHome() );
+                    }
+                    else
+                    {
+                        await DisplayAlert("  ", "ลงทะเบียนสำเร็จ", "ปิด");
+                        Application.Current.MainPage = new NavigationPage(new DriverHome() );
+                    }
+                }
+                else
+                {
+                    await DisplayAlert("ไม่พบข้อมูล", "กรุณาลงทะเบียนใหม่", "ตกลง");
+                }
+            }
+        }
+
+        private async void stckPictureCheckOutOrigin_Tapped(object sender, EventArgs e)
+        {
+            try
+            {
+                await CrossMedia.Current.Initialize();
+
+                if (CrossMedia.Current != null)
+                {
+                    if (CrossMedia.Current.IsCameraAvailable == false)
+                    {
+                        await DisplayAlert("Alert", "Camera is not availble", "OK");
+                        return;
+                    }
+
+                    AbsoluteLayout absoluteLayout = new AbsoluteLayout();
+                    StackLayout stackLayoutImg = new StackLayout();
+                    var file = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
+                    {
+                        PhotoSize = Plugin.Media.Abstractions.PhotoSize.Full,
+                        CompressionQuality = 10,
+                        SaveToAlbum = false
+                    });
+
+                    if (file == null)
+                    {
+                        return;
+                    }
+                    else
+                    {
+                        btnDelete = new Button
+                        {
+                            WidthRequest = 50,
+                            HeightRequest = 50,
+                            Margin = new Thickness(-10, 0, 0, 0),
+                            BorderWidth = 8,
+                            CornerRadius = 8,
+                            BackgroundColor = Color.WhiteSmoke,
+                            Image = "delClose.png"
+                        };
+
+                        btnDelete.Clicked += async (s, EventArgs) =>
+                        {
+                            var action = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
+                            if (action)
+                            {
+                                absoluteLayout.Children.Remove(stackLayoutImg);
+                            }
+                        };
+
+                        image = new Image
+                        {
+                            WidthRequest = 80,
+                            HeightRequest = 80,
+                            Aspect = Aspect.Fill,
+                            Source = ImageSource.FromStream(() =>
+                            {
+                                var stream = file.GetStream();
+                                file.Dispose();
+                                return stream;
+                            })
+                        };
+
+                        stackLayoutImg = new StackLayout {
+                            Padding = new Thickness(5, 5, 5, 5),
+                            Orientation = StackOrientation.Horizontal,
+                            HorizontalOptions = LayoutOptions.FillAndExpand,
+                            Children = { image, btnDelete }
+                        };
+                        absoluteLayout.Children.Add(stackLayoutImg);
+                        stackPict.Children.Add(absoluteLayout);
+
+                        chkStore.CheckinImage = file.Path;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Debug.WriteLine(ex.StackTrace);
+            }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            Navigation.PopAsync();
+            return base.OnBackButtonPressed();
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+using TMS.Dto;
+
+namespace CALRENIA.ViewModels
+{
+    public class ChatbotViewModel : BaseViewModel
+    {
+        public ChatbotViewModel()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace TMS.Dto
+{
+    public class PalletItemModel
+    {
+        public string PalletType { get; set; }
+        public double Quantity { get; set; }
+    }
+}

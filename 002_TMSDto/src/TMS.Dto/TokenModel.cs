@@ -1,0 +1,12 @@
+namespace TMS.Dto
+{
+	public class TokenModel
+	{
+		public UserLoginModel userInfo { get; set; }
+
+		public TokenModel()
+		{ 
+		}
+
+	}
+}

@@ -1,0 +1,8 @@
+namespace TMS.Dto
+{
+    public class UserTypeModel : BaseModel
+    {
+        public string UserType { get; set; }
+        public string TypeName { get; set; }
+    }
+}
