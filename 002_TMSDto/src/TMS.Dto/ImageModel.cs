@@ -16,6 +16,22 @@ namespace TMS.Dto
         public int PictureSeq { get; set; }
         public byte[] PictureByte { get; set; }
         public string SafetyId { get; set; }
+        public string ImageName { get; set; }
+        public string ImgURI { get; set; }
+        public string Gps { get; set; }
+        public string Address { get; set; }
+        public string CaptureTime { get; set; }
+        public string UUID { get; set; }
+        public byte[] ImageByte { get; set; }
+        public string ImagePath { get; set; }
+        public string TopicImage { get; set; }
+        public string ShippingCode { get; set; }
+        public string ShipmentId { get; set; }
+        public string ImageData { get; set; }
+        public string ImageFolderPath { get; set; }
+        public string ImageDescription { get; set; }
+        public string Descriptions { get; set; }
+        public byte[] FileData { get; set; }
     }
     public class ImageDesModel
     {

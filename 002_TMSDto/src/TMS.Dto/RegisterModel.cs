@@ -91,6 +91,11 @@ namespace TMS.Dto
         public int TotalTimeHr { get; set; }
         public int TotalTimeMinute { get; set; }
 
+        public string CheckinImage { get; set; }
+        public string TruckCode { get; set; }
+        public string Latitude { get; set; }
+        public string Longitude { get; set; }
+
         public List<ImageDataModel> ImageList { get; set; }
         public RegisterModel()
         {

@@ -11,6 +11,10 @@ namespace TMS.Dto
 
 		public string ShipmentNo { get; set; }
 
+		public string ShipmentId { get; set; }
+
+		public string ShipmentMemo { get; set; }
+
 		public string ShipmentType { get; set; }
 
 		public string ShipmentNoNew { get; set; }
