@@ -93,7 +93,7 @@ namespace CALRENIA.Services
             return await UpdateStatus(ShipmentNo, Status, DeliveryNotes, RejectReason,"","");
         }
 
-        public async Task<string> UpdateStatus(string ShipmentNo, string Status,List<DeliveryNoteModel> DeliveryNotes, string RejectReason ,string ScaleNo,string Docking)
+        public async Task<string> UpdateStatus(string ShipmentNo, string Status,List<DeliveryNoteModel> DeliveryNotes, string RejectReason = "",string ScaleNo = "",string Docking = "")
         {
             var result = string.Empty;
 

@@ -122,7 +122,7 @@ namespace CALRENIA.Views
 
             if (Settings.Latitude == -1 || Settings.Longitude == -1)
             {
-                await PopupNavigation.Instance.PushAsync(new ConfirmDialog(@"ยังไม่เปิดใช้งานตำแหน่ง", "กรุณาเปิดใช้บริการระบุตำแหน่งของโทรศัพท์ และเปิดใช้งานใหม่อีกครั้ง", "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPallet(@"ยังไม่เปิดใช้งานตำแหน่ง", "กรุณาเปิดใช้บริการระบุตำแหน่งของโทรศัพท์ และเปิดใช้งานใหม่อีกครั้ง", "ALERT"));
                 await Task.Delay(1000);
                 await PopupNavigation.Instance.PopAsync();
             }
@@ -170,7 +170,7 @@ namespace CALRENIA.Views
             //// RTC-9 เช็ครูปว่ายืนยันแล้วหรือยัง
             if (!((ICheckInService)service).GetIMGCheckin(id))
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["PleaseTakePicture"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["PleaseTakePicture"], "ALERT"));
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync();
             }
@@ -549,8 +549,7 @@ namespace CALRENIA.Views
                         {
                             if (arg == true)
                             {
-                                var currentProcess = System.Diagnostics.Process.GetCurrentProcess();
-                                currentProcess.CloseMainWindow();
+                                DependencyService.Get<Crosses.IBuildVersion>().CloseApplication();
                             }
                             MessagingCenter.Unsubscribe<Popups.QuestionPopup, bool>(Application.Current as App, "IsConfirm");
                         });
@@ -599,7 +598,7 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["NoItemsToDelivery"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["NoItemsToDelivery"], "ALERT"));
                     await Task.Delay(1500);
                     await PopupNavigation.Instance.PopAsync();
 
@@ -607,7 +606,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["NoItemsToDelivery"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["NoItemsToDelivery"], "ALERT"));
                 await Task.Delay(1500);
                 await PopupNavigation.Instance.PopAsync();
             }

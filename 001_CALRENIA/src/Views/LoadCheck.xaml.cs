@@ -126,7 +126,7 @@ namespace CALRENIA.Views
                             if (!isTrue)
                             {
                                 txtSaleOrderNO.Text = "";
-                                await PopupNavigation.Instance.PushAsync(new AlertPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["NotFoundOrder"], "ALERT"), true);
+                                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["NotFoundOrder"], "ALERT"), true);
                                 await Task.Delay(2000);
                                 await PopupNavigation.Instance.PopAsync(true);
                             }
@@ -176,7 +176,7 @@ namespace CALRENIA.Views
                     else
                     {
                         IsCheckPallet = false;
-                        await PopupNavigation.Instance.PushAsync(new AlertPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["WarningPallet"], "ALERT"), true);
+                        await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["WarningPallet"], "ALERT"), true);
                         await Task.Delay(3000);
                         await PopupNavigation.Instance.PopAsync(true);
                         break;
@@ -190,7 +190,7 @@ namespace CALRENIA.Views
             }
             else if (string.IsNullOrEmpty(txtPalletNo.Text)  || string.IsNullOrEmpty(txtSaleOrderNO.Text) || string.IsNullOrEmpty(txtQuantities.Text))
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["Information"], "ALERT"), true);
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["Information"], "ALERT"), true);
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync(true);
             }
@@ -256,7 +256,7 @@ namespace CALRENIA.Views
                 if (!isTrue)
                 {
                     txtSaleOrderNO.Text = "";
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["NotFoundOrder"], "ALERT"), true);
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["NotFoundOrder"], "ALERT"), true);
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync(true);
                 }
@@ -312,7 +312,7 @@ namespace CALRENIA.Views
                             else
                             {
                                 IsCheckPallet = false;
-                                await PopupNavigation.Instance.PushAsync(new AlertPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["WarningPallet"], "ALERT"), true);
+                                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["WarningPallet"], "ALERT"), true);
                                 await Task.Delay(3000);
                                 await PopupNavigation.Instance.PopAsync(true);
                                 break;
@@ -331,14 +331,14 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["Information"], "ALERT"), true);
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["Information"], "ALERT"), true);
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync(true);
                 }
             }
             else if (string.IsNullOrEmpty(txtPalletNo.Text) || string.IsNullOrEmpty(txtSaleOrderNO.Text) || string.IsNullOrEmpty(txtQuantities.Text))
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["Information"], "ALERT"), true);
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["Information"], "ALERT"), true);
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync(true);
             }

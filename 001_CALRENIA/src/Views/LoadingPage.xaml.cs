@@ -204,7 +204,7 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(LoadingPageVM.Resources["Complete"],
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(LoadingPageVM.Resources["Complete"],
                                                         LoadingPageVM.Resources["PictureError"], "ALERT"), true);
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync(true);
@@ -212,7 +212,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(LoadingPageVM.Resources["Complete"],
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(LoadingPageVM.Resources["Complete"],
                                                         LoadingPageVM.Resources["PictureError"], "ALERT"), true);
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync(true);

@@ -119,12 +119,14 @@ namespace CALRENIA.Views
                     else
                     {
                         lblError.Text = loginVM.Resources["Incorrect"];
+                        await PopupNavigation.Instance.PopAsync(true);
                     }
 
                 }
                 catch (Exception ex)
                 {
                     lblError.Text = ex.Message;
+                    await PopupNavigation.Instance.PopAsync(true);
                 }
             }
             else

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using TMS.Dto;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static CALRENIA.Views.Popups.AlertPopup;
 using static CALRENIA.Views.Popups.ConfirmPopup;
 
 namespace CALRENIA.Views
@@ -125,7 +124,7 @@ namespace CALRENIA.Views
                     else
                     {
                         await PopupNavigation.Instance.PushAsync
-                                                           (new AlertPopup(ReturnProductVM.Resources["Warning"]
+                                                           (new ConfirmPopup(ReturnProductVM.Resources["Warning"]
                                                                                 , ReturnProductVM.Resources["WarningReturn"]
                                                                                 , "ALERT"), true);
                         await Task.Delay(TimeSpan.FromSeconds(2));
@@ -135,7 +134,7 @@ namespace CALRENIA.Views
                 else
                 {
                     await PopupNavigation.Instance.PushAsync
-                                                   (new AlertPopup(ReturnProductVM.Resources["Warning"]
+                                                   (new ConfirmPopup(ReturnProductVM.Resources["Warning"]
                                                                         , ReturnProductVM.Resources["WarningReturn"]
                                                                         , "ALERT"), true);
                     await Task.Delay(TimeSpan.FromSeconds(2));
@@ -162,7 +161,7 @@ namespace CALRENIA.Views
                 else
                 {
                     await PopupNavigation.Instance.PushAsync
-                                                   (new AlertPopup(ReturnProductVM.Resources["Warning"]
+                                                   (new ConfirmPopup(ReturnProductVM.Resources["Warning"]
                                                                       , ReturnProductVM.Resources["WarningReturn"]
                                                                       , "ALERT"), true);
                     await Task.Delay(TimeSpan.FromSeconds(2));
@@ -172,7 +171,7 @@ namespace CALRENIA.Views
             else
             {
                 await PopupNavigation.Instance.PushAsync
-                                               (new AlertPopup(ReturnProductVM.Resources["Warning"]
+                                               (new ConfirmPopup(ReturnProductVM.Resources["Warning"]
                                                                     , ReturnProductVM.Resources["WarningReturn"]
                                                                     , "ALERT"), true);
                 await Task.Delay(TimeSpan.FromSeconds(2));
@@ -191,7 +190,7 @@ namespace CALRENIA.Views
                 || String.IsNullOrEmpty(txtProductQTY.Text) == true)
             {
                 await PopupNavigation.Instance.PushAsync
-                                               (new AlertPopup(ReturnProductVM.Resources["Warning"]
+                                               (new ConfirmPopup(ReturnProductVM.Resources["Warning"]
                                                                     , ReturnProductVM.Resources["WarningReturn"]
                                                                     , "ALERT"), true);
                 await Task.Delay(TimeSpan.FromSeconds(2));
@@ -235,7 +234,7 @@ namespace CALRENIA.Views
                         IsCheckProduct = false;
 
                         await PopupNavigation.Instance.PushAsync
-                                                       (new AlertPopup(ReturnProductVM.Resources["Warning"]
+                                                       (new ConfirmPopup(ReturnProductVM.Resources["Warning"]
                                                                             , ReturnProductVM.Resources["WarningProduct"]
                                                                             , "ALERT"), true);
                         await Task.Delay(TimeSpan.FromSeconds(3));

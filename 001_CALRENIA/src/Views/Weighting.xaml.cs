@@ -65,7 +65,7 @@ namespace CALRENIA.Views
                 else
                 {
                     await PopupNavigation.Instance.PopAsync();
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(WeightVM.Resources["Warning"], WeightVM.Resources["SaveNotSuccessful"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["SaveNotSuccessful"], "ALERT"));
 
                     await Task.Delay(2000);
 
@@ -92,7 +92,7 @@ namespace CALRENIA.Views
                 else
                 {
                     await PopupNavigation.Instance.PopAsync();
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(WeightVM.Resources["Warning"], WeightVM.Resources["SaveNotSuccessful"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["SaveNotSuccessful"], "ALERT"));
 
                     await Task.Delay(2000);
 

@@ -68,7 +68,7 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(WeightVM.Resources["Warning"], WeightVM.Resources["RegisterError"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["RegisterError"], "ALERT"));
 
                     await Task.Delay(2000);
 
@@ -90,7 +90,7 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(WeightVM.Resources["Warning"], WeightVM.Resources["RegisterError"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["RegisterError"], "ALERT"));
 
                     await Task.Delay(2000);
 
@@ -123,7 +123,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(WeightVM.Resources["Warning"], WeightVM.Resources["TakePicturesBefore"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["TakePicturesBefore"], "ALERT"));
 
                 await Task.Delay(2000);
 
@@ -157,7 +157,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(WeightVM.Resources["Warning"], WeightVM.Resources["RegisterError"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["RegisterError"], "ALERT"));
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync();
             }
@@ -221,7 +221,7 @@ namespace CALRENIA.Views
 
                 if (file == null)
                {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(WeightVM.Resources["Warning"], WeightVM.Resources["TakePictureError"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["TakePictureError"], "ALERT"));
 
                     await Task.Delay(2000);
 
@@ -291,7 +291,7 @@ namespace CALRENIA.Views
             }
             else if (status != PermissionStatus.Unknown)
             {
-                await  PopupNavigation.Instance.PushAsync(new AlertPopup(WeightVM.Resources["Warning"], WeightVM.Resources["PermissionDenied"], "CLOSE"));
+                await  PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["PermissionDenied"], "CLOSE"));
 
                 await Task.Delay(2000);
 

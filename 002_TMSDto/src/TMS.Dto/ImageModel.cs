@@ -32,6 +32,8 @@ namespace TMS.Dto
         public string ImageDescription { get; set; }
         public string Descriptions { get; set; }
         public byte[] FileData { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public Xamarin.Forms.ImageSource Image { get; set; }
     }
     public class ImageDesModel
     {

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using TMS.Dto;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Maps;
 
 namespace CALRENIA.Views

@@ -29,7 +29,7 @@ namespace CALRENIA.Views
                 case "UNLOADINGPALLET":
                 case "UNLOADINGRETURN":
                 case "INVOICE":
-                    await PopupNavigation.Instance.PushAsync(new Popups.AlertPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["NotRegister"], "ALERT"), true);
+                    await PopupNavigation.Instance.PushAsync(new Popups.ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["NotRegister"], "ALERT"), true);
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync();
                     break;

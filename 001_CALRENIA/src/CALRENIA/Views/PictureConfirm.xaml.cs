@@ -63,7 +63,7 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new Popups.AlertPopup(pictureConfirmVM.Resources["Warning"], pictureConfirmVM.Resources["SaveNotSuccess"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new Popups.ConfirmPopup(pictureConfirmVM.Resources["Warning"], pictureConfirmVM.Resources["SaveNotSuccess"], "ALERT"));
                     await Task.Delay(2000);
                     Application.Current.MainPage = new NavigationPage(new DriverHome());
                     await PopupNavigation.Instance.PopAsync(true);
@@ -71,7 +71,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new Popups.AlertPopup(pictureConfirmVM.Resources["Warning"], pictureConfirmVM.Resources["PleaseTakePicture"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new Popups.ConfirmPopup(pictureConfirmVM.Resources["Warning"], pictureConfirmVM.Resources["PleaseTakePicture"], "ALERT"));
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync(true);
 

@@ -108,21 +108,21 @@ namespace CALRENIA.Views
                     }
                     else
                     {
-                        await PopupNavigation.Instance.PushAsync(new AlertPopup(ReturnPalletVM.Resources["Warning"], ReturnPalletVM.Resources["ErrorTypePallet"], "ALERT"));
+                        await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ReturnPalletVM.Resources["Warning"], ReturnPalletVM.Resources["ErrorTypePallet"], "ALERT"));
                         await Task.Delay(2000);
                         await PopupNavigation.Instance.PopAsync(true);
                     }
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(ReturnPalletVM.Resources["Warning"], ReturnPalletVM.Resources["WarningReturn"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ReturnPalletVM.Resources["Warning"], ReturnPalletVM.Resources["WarningReturn"], "ALERT"));
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync(true);
                 }
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(ReturnPalletVM.Resources["Warning"], ReturnPalletVM.Resources["WarningReturn"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ReturnPalletVM.Resources["Warning"], ReturnPalletVM.Resources["WarningReturn"], "ALERT"));
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync(true);
             }

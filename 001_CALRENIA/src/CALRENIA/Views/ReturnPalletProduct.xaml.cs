@@ -47,7 +47,7 @@ namespace CALRENIA.Views
 
             if (weight == null || weight.IN_Weight == 0)
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new AlertPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotFoundInfo"], "ALERT"));
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotFoundInfo"], "ALERT"));
                 await Task.Delay(2000);
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
             }
@@ -80,7 +80,7 @@ namespace CALRENIA.Views
 
             if (weight == null || weight.OUT_Weight == 0)
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new AlertPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotWeighedOut"], "ALERT"));
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotWeighedOut"], "ALERT"));
                 await Task.Delay(2000);
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
             }

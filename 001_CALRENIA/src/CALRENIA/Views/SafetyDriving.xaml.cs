@@ -81,7 +81,7 @@ namespace CALRENIA.Views
                     }
                     else
                     {
-                        await PopupNavigation.Instance.PushAsync(new AlertPopup(safetyDrivingVM.Resources["Warning"], safetyDrivingVM.Resources["RegisterFailed"], "ALERT"));
+                        await PopupNavigation.Instance.PushAsync(new ConfirmPopup(safetyDrivingVM.Resources["Warning"], safetyDrivingVM.Resources["RegisterFailed"], "ALERT"));
                         await System.Threading.Tasks.Task.Delay(3000);
                         await PopupNavigation.Instance.PopAsync();
                     }

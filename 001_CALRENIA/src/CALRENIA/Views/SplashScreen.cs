@@ -50,10 +50,10 @@ namespace CALRENIA.Views
 
             if (_appVersion.ToString() != temp_version)
             {
-                await PopupNavigation.Instance.PushAsync(new ConfirmDialog("", "กรุณาดาวน์โหลดแอปเวอร์ชั่นใหม่", "ALERTVERSION"));
-                MessagingCenter.Subscribe<ConfirmDialog, bool>((App)Application.Current, "IsConfirm", (senderX, arg) =>
+                await PopupNavigation.Instance.PushAsync(new ConfirmPallet("", "กรุณาดาวน์โหลดแอปเวอร์ชั่นใหม่", "ALERTVERSION"));
+                MessagingCenter.Subscribe<ConfirmPallet, bool>((App)Application.Current, "IsConfirm", (senderX, arg) =>
                 {
-                    MessagingCenter.Unsubscribe<ConfirmDialog, bool>((App)Application.Current, "IsConfirm");
+                    MessagingCenter.Unsubscribe<ConfirmPallet, bool>((App)Application.Current, "IsConfirm");
                     {
                         buildVersion.CloseApplication();
                     }

@@ -61,7 +61,7 @@ namespace CALRENIA.Views
 			}
 			else
 			{
-				await PopupNavigation.Instance.PushAsync(new AlertPopup(takePictureVM.Resources["Complete"], takePictureVM.Resources["PictureError"], "ALERT"));
+				await PopupNavigation.Instance.PushAsync(new ConfirmPopup(takePictureVM.Resources["Complete"], takePictureVM.Resources["PictureError"], "ALERT"));
 				await Task.Delay(2000);
 				await PopupNavigation.Instance.PopAsync(true);
 			}

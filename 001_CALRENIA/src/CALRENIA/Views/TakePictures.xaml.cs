@@ -74,7 +74,7 @@ namespace CALRENIA.Views
             else
             {
                 stkButtonConfirm.IsEnabled = true;
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(takePicturesVM.Resources["Warning"], takePicturesVM.Resources["PictureError"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(takePicturesVM.Resources["Warning"], takePicturesVM.Resources["PictureError"], "ALERT"));
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync();
             }
@@ -126,7 +126,6 @@ namespace CALRENIA.Views
                         });
 
                         image.AutomationId = "imgTakePicture";
-                        image.CascadeInputTransparent = false;
                         image.Margin = 0;
 
                         Button btnDelete = new Button();
@@ -135,7 +134,6 @@ namespace CALRENIA.Views
                         btnDelete.HeightRequest = 22;
                         btnDelete.WidthRequest = 22;
                         btnDelete.Margin = -10;
-                        btnDelete.CascadeInputTransparent = false;
                         btnDelete.Text = "X";
                         btnDelete.TextColor = Color.Red;
                         btnDelete.Padding = 20;
@@ -289,7 +287,6 @@ namespace CALRENIA.Views
                         });
 
                         image.AutomationId = "imgTakePicture";
-                        image.CascadeInputTransparent = false;
                         image.Margin = 0;
 
                         Button btnDelete = new Button();
@@ -298,7 +295,6 @@ namespace CALRENIA.Views
                         btnDelete.HeightRequest = 22;
                         btnDelete.WidthRequest = 22;
                         btnDelete.Margin = -10;
-                        btnDelete.CascadeInputTransparent = false;
                         btnDelete.Text = "X";
                         btnDelete.TextColor = Color.Red;
                         btnDelete.Padding = 20;
@@ -451,7 +447,6 @@ namespace CALRENIA.Views
                         });
 
                         image.AutomationId = "imgTakePicture";
-                        image.CascadeInputTransparent = false;
                         image.Margin = 0;
 
                         Button btnDelete = new Button();
@@ -460,7 +455,6 @@ namespace CALRENIA.Views
                         btnDelete.HeightRequest = 22;
                         btnDelete.WidthRequest = 22;
                         btnDelete.Margin = -10;
-                        btnDelete.CascadeInputTransparent = false;
                         btnDelete.Text = "X";
                         btnDelete.TextColor = Color.Red;
                         btnDelete.Padding = 20;

@@ -55,18 +55,18 @@ namespace CALRENIA.Views
             if (isAllActive)
             {
 
-                await PopupNavigation.Instance.PushAsync(new ConfirmDialog(truckCheckVM.Resources["Confirm"]
+                await PopupNavigation.Instance.PushAsync(new ConfirmPallet(truckCheckVM.Resources["Confirm"]
                     , truckCheckVM.Resources["ConfirmAcceptShipment"], "CONFIRM"));
 
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(truckCheckVM.Resources["Worning"], truckCheckVM.Resources["PleaseSelectAll"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(truckCheckVM.Resources["Worning"], truckCheckVM.Resources["PleaseSelectAll"], "ALERT"));
 
             }
 
 
-            MessagingCenter.Subscribe<ConfirmDialog, bool>((App)Xamarin.Forms.Application.Current, "IsConfirm", (senderX, arg) =>
+            MessagingCenter.Subscribe<ConfirmPallet, bool>((App)Xamarin.Forms.Application.Current, "IsConfirm", (senderX, arg) =>
             {
                 if (arg)
                 {
@@ -78,7 +78,7 @@ namespace CALRENIA.Views
                     Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new DriverHome());
 
                 }
-                MessagingCenter.Unsubscribe<ConfirmDialog, bool>((App)Xamarin.Forms.Application.Current, "IsConfirm");
+                MessagingCenter.Unsubscribe<ConfirmPallet, bool>((App)Xamarin.Forms.Application.Current, "IsConfirm");
 
             });
 

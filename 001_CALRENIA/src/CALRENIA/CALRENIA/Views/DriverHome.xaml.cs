@@ -99,7 +99,7 @@ namespace CALRENIA.Views
 
                 if (res != PermissionStatus.Granted)
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LocationService"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LocationService"], "ALERT"));
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync();
 
@@ -127,7 +127,7 @@ namespace CALRENIA.Views
                 {
                     if (GetDistanceInKM(location.Latitude, location.Longitude, shippingPoint.Latitude, shippingPoint.Longitude) > Settings.CheckInDistance)
                     {
-                        await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["LocationErrTitle"], "ALERT"));
+                        await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["LocationErrTitle"], "ALERT"));
                         await Task.Delay(2000);
                         await PopupNavigation.Instance.PopAsync();
                     }
@@ -226,21 +226,21 @@ namespace CALRENIA.Views
                             }
                             else
                             {
-                                await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["LocationNotRegister"], "ALERT"));
+                                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["LocationNotRegister"], "ALERT"));
                                 await Task.Delay(2000);
                                 await PopupNavigation.Instance.PopAsync();
                             }
                         }
                         else
                         {
-                            await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources["LocationErrTitle"], driverHomeVM.Resources["LocationErrMassage"], "ALERT"));
+                            await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["LocationErrTitle"], driverHomeVM.Resources["LocationErrMassage"], "ALERT"));
                             await Task.Delay(2000);
                             await PopupNavigation.Instance.PopAsync();
                         }
                     }
                     else
                     {
-                        await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["LocationErrTitle"], "ALERT"));
+                        await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["LocationErrTitle"], "ALERT"));
                         await Task.Delay(2000);
                         await PopupNavigation.Instance.PopAsync();
                     }
@@ -274,7 +274,7 @@ namespace CALRENIA.Views
             var shipData = new ShipmentModel();
             var shipmentSvc = new ShipmentService();
             shipData = driverHomeVM.UserInfo.ShipmentData;
-            await Navigation.PushAsync(new DetailProduct(shipData, driverStatus));
+            await Navigation.PushAsync(new DeliveryNote(shipData));
             OncilckDetailProduct.IsEnabled = true;
         }
 
@@ -288,7 +288,7 @@ namespace CALRENIA.Views
 
                 if (res != PermissionStatus.Granted)
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LocationService"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LocationService"], "ALERT"));
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync();
                     OncilckCheckin.IsEnabled = true;
@@ -313,7 +313,7 @@ namespace CALRENIA.Views
                     var dnTasks = shipData.DeliveryNotes.Where(dn => dn.DeliveryStatus == "INTRANSIT" || dn.DeliveryStatus == "CHECKIN" || dn.DeliveryStatus == "UNLOADING" || dn.DeliveryStatus == "SELECTED").ToList();
                     if (dnTasks.Count == 0)
                     {
-                        await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LoadingUnCompleted"], "ALERT"));
+                        await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LoadingUnCompleted"], "ALERT"));
                         await Task.Delay(1000);
                         await PopupNavigation.Instance.PopAsync();
                         OncilckShipTo.IsEnabled = true;
@@ -353,7 +353,7 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LoadingUnCompleted"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LoadingUnCompleted"], "ALERT"));
                     await Task.Delay(1000);
                     await PopupNavigation.Instance.PopAsync();
                     OncilckShipTo.IsEnabled = true;
@@ -361,7 +361,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["NoItemsToDelivery"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["NoItemsToDelivery"], "ALERT"));
                 await Task.Delay(1000);
                 await PopupNavigation.Instance.PopAsync();
                 OncilckShipTo.IsEnabled = true;

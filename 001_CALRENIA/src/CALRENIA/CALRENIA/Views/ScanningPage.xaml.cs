@@ -122,7 +122,7 @@ namespace CALRENIA.Views
             if (WeightTruck == null || WeightTruck.IN_Weight == 0)
             {
                 await PopupNavigation.Instance.PopAsync();
-                await PopupNavigation.Instance.PushAsync(new Views.Popups.AlertPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["NotWeighedIn"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["NotWeighedIn"], "ALERT"));
                 await Task.Delay(1000);
                 Application.Current.MainPage = new NavigationPage(new DriverHome());
                 await PopupNavigation.Instance.PopAsync();
@@ -157,7 +157,7 @@ namespace CALRENIA.Views
                 }
                 else if (loading == "QUEUE")
                 {
-                    await PopupNavigation.Instance.PushAsync(new Views.Popups.AlertPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["NotYetQueue"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["NotYetQueue"], "ALERT"));
                     Application.Current.MainPage = new NavigationPage(new DriverHome());
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync();
@@ -184,7 +184,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new Views.Popups.AlertPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["SaveNotSuccess"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["SaveNotSuccess"], "ALERT"));
                 await Task.Delay(2000);
                 Application.Current.MainPage = new NavigationPage(new DriverHome());
                 await PopupNavigation.Instance.PopAsync();
@@ -207,7 +207,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new Views.Popups.AlertPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["SaveNotSuccess"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["SaveNotSuccess"], "ALERT"));
                 await Task.Delay(2000);
                 Application.Current.MainPage = new NavigationPage(new DriverHome());
                 await PopupNavigation.Instance.PopAsync();
@@ -231,7 +231,7 @@ namespace CALRENIA.Views
 
                 if (WeightTruck == null || WeightTruck.OUT_Weight == 0)
                 {
-                    await PopupNavigation.Instance.PushAsync(new Views.Popups.AlertPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["NotWeighedOut"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(ScanningPageVM.Resources["Warning"], ScanningPageVM.Resources["NotWeighedOut"], "ALERT"));
                     Application.Current.MainPage = new NavigationPage(new DriverHome());
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync();

@@ -1,5 +1,8 @@
 using CALRENIA.ViewModels;
+using Plugin.Media;
 using Plugin.Media.Abstractions;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -146,6 +149,25 @@ namespace CALRENIA.Views
             });
         }
 
+
+        async void TakePicture_Tapped(object sender, EventArgs e)
+        {
+            var frame = (Frame)sender;
+            var status = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera);
+            if (status != PermissionStatus.Granted)
+            {
+                status = (await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera))[Permission.Camera];
+            }
+            var file = status == PermissionStatus.Granted ? await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions { Directory = "Safety", PhotoSize = PhotoSize.Medium, DefaultCamera = CameraDevice.Rear }) : null;
+            if (file == null)
+            {
+                return;
+            }
+            var memoryStream = new System.IO.MemoryStream();
+            file.GetStream().CopyTo(memoryStream);
+            saveCheckList.CheckedPictures.Add(new ImageDataModel { SafetyId = frame.AutomationId, ImageType = "SAFETY", FileName = System.IO.Path.GetFileName(file.Path), ContentType = System.IO.Path.GetExtension(file.Path), FileSize = memoryStream.Length, ImageBytes = memoryStream.ToArray() });
+            ((StackLayout)frame.Parent).Children.Add(new Image { Source = ImageSource.FromStream(() => file.GetStream()), HeightRequest = 60, WidthRequest = 60 });
+        }
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {

@@ -42,7 +42,7 @@ namespace CALRENIA.Views
             WeightingModel model = Service.GetWeightingNo(ShipmentNo,ShippingCode, TruckLicenses);
             if(model == null || model.IN_Weight == 0)
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotWeighedIn"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotWeighedIn"], "ALERT"));
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync();
             }
@@ -72,7 +72,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["SaveNotSuccess"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["SaveNotSuccess"], "ALERT"));
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync();
             }
@@ -86,7 +86,7 @@ namespace CALRENIA.Views
             WeightingModel model = Service.GetWeightingNoOut(ShippingCode, ScaleNo);
             if (model == null || model.OUT_Weight == 0)
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotWeighedOut"], "ALERT"));
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotWeighedOut"], "ALERT"));
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync();
             }
@@ -173,14 +173,14 @@ namespace CALRENIA.Views
                     }
                     else
                     {
-                        await PopupNavigation.Instance.PushAsync(new AlertPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotYetQueue"], "ALERT"));
+                        await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotYetQueue"], "ALERT"));
                         await Task.Delay(2000);
                         await PopupNavigation.Instance.PopAsync();
                     }
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["HaveTruckInDock"], "ALERT"));
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["HaveTruckInDock"], "ALERT"));
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync();
                 }

@@ -102,7 +102,7 @@ namespace CALRENIA.Views
                 else
                 {
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Views.Popups.AlertPopup(abnormalityVM.Resources["Warning"], abnormalityVM.Resources["SaveNotSuccessful"], "ALERT"), true);
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(abnormalityVM.Resources["Warning"], abnormalityVM.Resources["SaveNotSuccessful"], "ALERT"), true);
                     await System.Threading.Tasks.Task.Delay(2000);
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
 
@@ -111,7 +111,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Views.Popups.AlertPopup(abnormalityVM.Resources["Warning"], abnormalityVM.Resources["SaveNotSuccessful"], "ALERT"), true);
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(abnormalityVM.Resources["Warning"], abnormalityVM.Resources["SaveNotSuccessful"], "ALERT"), true);
                 await System.Threading.Tasks.Task.Delay(2000);
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
             }

@@ -66,7 +66,7 @@ namespace CALRENIA.Views
                 var results = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Location);
                 if (results[Permission.Location] != PermissionStatus.Granted)
                 {
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new AlertPopup(checkInVM.Resources["Warning"], checkInVM.Resources["LocationService"], "ALERT"), true);
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ConfirmPopup(checkInVM.Resources["Warning"], checkInVM.Resources["LocationService"], "ALERT"), true);
                     this.btnConfirm.IsEnabled = true;
                     return;
                 }
@@ -91,7 +91,7 @@ namespace CALRENIA.Views
 
                 else
                 {
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new AlertPopup(checkInVM.Resources["Warning"], checkInVM.Resources["RegisterFailed"], "ALERT"), true);
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ConfirmPopup(checkInVM.Resources["Warning"], checkInVM.Resources["RegisterFailed"], "ALERT"), true);
                     await System.Threading.Tasks.Task.Delay(2000);
 
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);

@@ -77,7 +77,7 @@ namespace CALRENIA.Views {
         private global::Xamarin.Forms.Button btnSave;
         
         public SummaryOrder(List<PalletModel> loadPallet, String shippingCODE, List<TMS.Dto.DeliveryNoteModel> deliveryNote) {
-            this.InitializeComponent();
+            this.__InitComponentRuntime();
             stackSumOrder.ItemTemplate = new DataTemplate(LoadSummaryItemTemplate);
             shippingCode = shippingCODE;
             palletSvc = new PalletService();
@@ -118,7 +118,7 @@ namespace CALRENIA.Views {
                 else
                 {
                     await PopupNavigation.Instance.PopAsync(true);
-                    await PopupNavigation.Instance.PushAsync(new AlertPopup(SummaryOrderVM.Resources["Warning"], SummaryOrderVM.Resources["SaveNotSuccessfully"], "ALERT"), true);
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(SummaryOrderVM.Resources["Warning"], SummaryOrderVM.Resources["SaveNotSuccessfully"], "ALERT"), true);
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync(true);
                     btnSave.IsEnabled = true;
@@ -126,7 +126,7 @@ namespace CALRENIA.Views {
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new AlertPopup(SummaryOrderVM.Resources["Warning"], SummaryOrderVM.Resources["SaveNotSuccessfully"], "ALERT"), true);
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(SummaryOrderVM.Resources["Warning"], SummaryOrderVM.Resources["SaveNotSuccessfully"], "ALERT"), true);
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync(true);
                 btnSave.IsEnabled = true;
@@ -254,7 +254,7 @@ namespace CALRENIA.Views {
         }
         
         private void __InitComponentRuntime() {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(SummaryOrder));
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, new StreamReader(typeof(SummaryOrder).Assembly.GetManifestResourceStream(typeof(SummaryOrder).Assembly.GetManifestResourceNames().First(n => n.EndsWith(".SummaryOrder.xaml")))).ReadToEnd());
             RootContent = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ContentPage>(this, "RootContent");
             lblmore = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblmore");
             lblLess = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblLess");

@@ -1,0 +1,9 @@
+using TMS.Dto;
+
+namespace CALRENIA.Services
+{
+    public interface IDamageService
+    {
+        bool DamageCase(DeliveryItemModel Damage);
+    }
+}

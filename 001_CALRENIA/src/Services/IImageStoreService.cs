@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+using TMS.Dto;
+
+namespace CALRENIA.Services
+{
+    public interface IImageStoreService
+    {
+        Task<string> ConfirmDestination(ImageStoreModel ImageStore);
+        Task<bool> CheckOutOrigin(ImageStoreModel ImageStore);
+        Task<bool> CheckIn(RegisterModel ImageStore);
+        bool GetIMGLoading(string ShippingCode, string ShipmentNo);
+    }
+}
