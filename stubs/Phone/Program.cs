@@ -24,7 +24,7 @@ namespace Phone
 {
     public static class Handset
     {
-        public const string Help = "commands: tap X | type X TEXT | pick X ITEM | check X [off] | back | answer BUTTON | scan TEXT | photo [FILE] | sign"
+        public const string Help = "commands: tap X | type X TEXT | pick X ITEM|DATE | check X [off] | back | answer BUTTON | scan TEXT | photo [FILE] | sign"
             + " | gps LAT LON | gps off | network on|off | wait SECONDS | show | quit   (X: an x:Name or a [number] of the screen)";
 
         static readonly List<string> notices = new List<string>();
@@ -34,6 +34,14 @@ namespace Phone
 
         // The address the browser shows while it is in front of the app (back returns to the app).
         public static string Browser { get; private set; }
+
+        static Handset()
+        {
+            FormsPlatform.UriOpened += uri => { Browser = uri.AbsoluteUri; Notice("the browser opened " + uri); };
+            FormsPlatform.UnhandledException += Threw;
+        }
+
+        static void Threw(Exception ex) => Notice("the app threw " + ex.GetType().Name + ": " + ex.Message);
 
         internal static void Close() => Closed = true;
 
@@ -49,6 +57,8 @@ namespace Phone
         {
             Closed = false;
             Browser = null;
+            lock (notices)
+                notices.Clear();
             CrossSettings.FilePath = settingsFile;
             var api = new Uri(apiAddress.EndsWith("/") ? apiAddress : apiAddress + "/");
             Settings.BaseURL = api.AbsoluteUri;
@@ -59,8 +69,6 @@ namespace Phone
             DependencyService.Register<ILocSettings, LocSettings>();
             DependencyService.Register<IDeviceInfoService, DeviceInfoService>();
             DependencyService.Register<IGPS, Gps>();
-            FormsPlatform.PopupStack = () => PopupNavigation.Instance.PopupStack;
-            FormsPlatform.PopPopup = p => PopupNavigation.Instance.PopAsync();
             return FormsPlatform.Run(() =>
             {
                 while (PopupNavigation.Instance.PopupStack.Count > 0)
@@ -83,14 +91,13 @@ namespace Phone
                 else
                     api = args[i];
             }
-            Xamarin.Essentials.Browser.PhoneOpened += url => { Browser = url; Notice("the browser opened " + url); };
-            FormsPlatform.UriOpened += uri => { Browser = uri.AbsoluteUri; Notice("the browser opened " + uri); };
-            FormsPlatform.UnhandledException += ex => Notice("the app threw " + ex.GetType().Name + ": " + ex.Message);
             Console.WriteLine("Phone: server " + api + ", settings " + settings);
             Console.WriteLine(Help);
             Boot(api, settings);
-            Settle();
             Console.WriteLine(Screen());
+            Settle();
+            if (!Closed)
+                Console.WriteLine(Screen());
             string line;
             while (!Closed && (line = Console.ReadLine()) != null)
             {
@@ -104,13 +111,19 @@ namespace Phone
                 try
                 {
                     Do(line);
-                    Settle();
-                    Console.WriteLine(Screen());
                 }
-                catch (Exception ex) when (ex is ArgumentException || ex is InvalidOperationException)
+                catch (ArgumentException ex)
                 {
                     Console.WriteLine(ex.Message);
+                    continue;
                 }
+                catch (Exception ex)
+                {
+                    Threw(ex);
+                }
+                Settle();
+                if (!Closed)
+                    Console.WriteLine(Screen());
             }
             if (Closed)
                 Console.WriteLine("The app closed.");
@@ -150,8 +163,10 @@ namespace Phone
                     }
                     else if (target is ListView list && int.TryParse(arg, out var row) && row >= 1 && row <= FormsPlatform.Run(() => list.Cells.Count))
                         FormsPlatform.TapRow(list, row - 1);
+                    else if (target is DatePicker day && DateTime.TryParseExact(arg, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date))
+                        FormsPlatform.PickDate(day, date);
                     else
-                        throw new ArgumentException("pick takes a picker and one of its items, or a list and a row number from 1.");
+                        throw new ArgumentException("pick takes a picker and one of its items, a date picker and a date (yyyy-MM-dd), or a list and a row number from 1.");
                     break;
                 case "check":
                     var on = parts.Length < 2 || arg != "off";
@@ -244,18 +259,21 @@ namespace Phone
                 var depths = new Stack<int>();
                 foreach (var (e, depth) in FormsPlatform.Walk(layers[i]).Skip(1))
                 {
-                    if (e.StyleId == null && (e is Layout || e is Page || !(e is View || e is Cell)))
-                        continue;
                     while (depths.Count > 0 && depths.Peek() >= depth)
                         depths.Pop();
+                    if (e.StyleId == null && (e is Layout || e is Page || !(e is View || e is Cell)))
+                        continue;
                     depths.Push(depth);
-                    var item = new Shown { Element = e, OnTop = top, Number = e.StyleId == null ? ++n : 0 };
+                    var item = new Shown { Element = e, OnTop = top, Number = e.StyleId == null || InRow(e) ? ++n : 0 };
                     item.Line = new string(' ', 2 * depths.Count) + (item.Number > 0 ? "[" + n + "] " : "") + FormsPlatform.Describe(e);
                     shown.Add(item);
                 }
             }
             return shown;
         });
+
+        // Rows of a list repeat their x:Names, so what lies in a row is numbered too.
+        static bool InRow(Element e) => e.Parent != null && (e.Parent is Cell || InRow(e.Parent));
 
         static IEnumerable<Element> Top() => Layers().Where(s => s.OnTop).Select(s => s.Element);
 
