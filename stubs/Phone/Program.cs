@@ -39,6 +39,8 @@ namespace Phone
         {
             FormsPlatform.UriOpened += uri => { Browser = uri.AbsoluteUri; Notice("the browser opened " + uri); };
             FormsPlatform.UnhandledException += Threw;
+            PopupNavigation.PhonePushed += popup => Notice("popup " + popup.GetType().Name + ": " + string.Join(" | ",
+                FormsPlatform.Walk(popup).Select(e => e.Element).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t))));
         }
 
         static void Threw(Exception ex) => Notice("the app threw " + ex.GetType().Name + ": " + ex.Message);

@@ -36,6 +36,9 @@ namespace Rg.Plugins.Popup.Services
     {
         public static IPopupNavigation Instance { get; } = new PopupNavigationImpl();
 
+        // Phone side: raised when a popup shows, so the phone can report one that closes by itself before it prints.
+        public static event Action<PopupPage> PhonePushed;
+
         class PopupNavigationImpl : IPopupNavigation
         {
             readonly List<PopupPage> stack = new List<PopupPage>();
@@ -66,6 +69,7 @@ namespace Rg.Plugins.Popup.Services
                     stack.Add(page);
                 }
                 page.SendAppearing();
+                PhonePushed?.Invoke(page);
                 return Task.CompletedTask;
             }
 

@@ -37,6 +37,7 @@ namespace TmsServer
         public List<PalletModel> LoadedPallets = new();
         public List<ReturnResult> Returns = new();
         public Dictionary<string, double> PlannedOut = new();
+        public Dictionary<string, string> ShippingAddresses = new();
 
         static readonly string[] Waiting = { "ASSIGN", "ACCEPT", "ASSIGNED", "WEIGHTIN" };
         static readonly string[] PastLoading = { "LOADED", "INVOICE", "INTRANSIT", "COMPLETE" };
@@ -93,6 +94,7 @@ namespace TmsServer
                     dn.ShipmentNo = s.ShipmentNo;
                     dn.ShippingCode = s.ShippingCode;
                     dn.ShippingName = sp.ShippingName;
+                    dn.ShippingAddr ??= st.ShippingAddresses.GetValueOrDefault(s.ShippingCode);
                     dn.ShippingLatitude = sp.Latitude;
                     dn.ShippingLongitude = sp.Longitude;
                     dn.TruckLicense = s.TruckLicense;
@@ -165,13 +167,14 @@ namespace TmsServer
             var reg = OpenRegister(d.CitizenId);
             var active = Active(d.CitizenId);
             r.RegisterInfo = Copy(reg) ?? new RegisterModel();
-            r.ShipmentData = Copy(active ?? Shipments.Where(s => s.LicenseCode == d.CitizenId).OrderBy(s => s.CompleteDate).LastOrDefault()) ?? new ShipmentModel();
+            // ShipmentData: the active shipment, else the driver's last one, else none (null). CheckShipmentStatus: the job in hand.
+            r.ShipmentData = Copy(active ?? Shipments.Where(s => s.LicenseCode == d.CitizenId).OrderBy(s => s.CompleteDate).LastOrDefault());
             r.ShippingCode = active?.ShippingCode ?? reg?.ShippingCode ?? u.ShippingCode ?? "";
             r.ShippingName = Point(r.ShippingCode)?.ShippingName;
             r.CheckShipmentStatus = new ShipmentModel
             {
-                ShipmentNo = r.ShipmentData.ShipmentNo, ShipmentStatus = r.ShipmentData.ShipmentStatus, ShippingCode = r.ShippingCode,
-                DockingNo = r.ShipmentData.DockingNo, ScaleNo = r.ShipmentData.ScaleNo, TruckLicense = d.TruckLicense
+                ShipmentNo = active?.ShipmentNo, ShipmentStatus = active?.ShipmentStatus, ShippingCode = r.ShippingCode,
+                DockingNo = active?.DockingNo, ScaleNo = active?.ScaleNo, TruckLicense = d.TruckLicense
             };
             return r;
         }
@@ -425,7 +428,7 @@ namespace TmsServer
         {
             var s = Shipment(b.ShipmentNo);
             if (s == null || !(s.ShipmentStatus is "LOADING" or "LOADED")) return false;
-            if (s.ShipmentStatus == "LOADING")
+            if (s.ShipmentStatus == "LOADING" || Driver(s.LicenseCode)?.DeliveryStatus == "LOADING")
             {
                 s.LoadedDate = DateTime.Now;
                 Move(s, "LOADED", s.DeliveryNotes);

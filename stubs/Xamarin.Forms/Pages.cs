@@ -242,11 +242,14 @@ namespace Xamarin.Forms
 
         protected override bool OnBackButtonPressed()
         {
+            // A page that pops itself and returns false: on the phone its pop is still animating, so the back stays handled.
+            var depth = Stack.Count;
             if (CurrentPage != null && CurrentPage.SendBackButtonPressed())
                 return true;
-            if (Stack.Count > 1)
+            if (depth > 1)
             {
-                PopAsync();
+                if (Stack.Count == depth)
+                    PopAsync();
                 return true;
             }
             return false;

@@ -32,6 +32,7 @@ namespace CALRENIA.ViewModels
             foreach (var note in deliveryNotes)
             {
                 note.ItemHeight = 0;
+                note.IsExpanded = false;
             }
         }
 
@@ -39,7 +40,8 @@ namespace CALRENIA.ViewModels
         {
             foreach (var note in deliveryNotes)
             {
-                note.ItemHeight = note.DeliveryNo == deliveryNo && note.ItemHeight == 0 ? 45 * note.DeliveryItems.Count : 0;
+                note.IsExpanded = note.DeliveryNo == deliveryNo && !note.IsExpanded;
+                note.ItemHeight = note.IsExpanded ? 45 * note.DeliveryItems.Count : 0;
             }
             DeliveryNotes = deliveryNotes.ToList();
         }

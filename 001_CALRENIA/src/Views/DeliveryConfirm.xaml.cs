@@ -35,9 +35,12 @@ namespace CALRENIA.Views
             await PopupNavigation.Instance.PushAsync(new DriverSignature());
             MessagingCenter.Subscribe<DriverSignature, ImageDataModel>((App)Application.Current, "IsConfirm", (signaturePage, arg) =>
             {
-                imageSig.Source = ImageSource.FromStream(() => new MemoryStream(arg.ImageBytes));
-                lblSig.IsVisible = false;
-                sigStore.ImageList = new List<ImageDataModel> { arg };
+                if (arg != null)
+                {
+                    imageSig.Source = ImageSource.FromStream(() => new MemoryStream(arg.ImageBytes));
+                    lblSig.IsVisible = false;
+                    sigStore.ImageList = new List<ImageDataModel> { arg };
+                }
                 MessagingCenter.Unsubscribe<DriverSignature, ImageDataModel>((App)Application.Current, "IsConfirm");
             });
         }
@@ -55,9 +58,9 @@ namespace CALRENIA.Views
             btnConfirm.IsEnabled = false;
             await PopupNavigation.Instance.PushAsync(new WaitingIndicator());
             IDamageService damageSvc = new DamageService();
-            foreach (var note in shipment.DeliveryNotes.Where(dn => dn.Damage > 0))
+            foreach (var note in deliveryConfirmVM.DeliveryNotes.Where(dn => dn.Damage > 0))
             {
-                damageSvc.DamageCase(new DeliveryItemModel { ShipmentNo = shipment.ShipmentNo, ShippingCode = note.ShippingCode, DeliveryNo = note.DeliveryNo, OrderId = note.OrderId, MaterialCode = note.MaterialCode, DamageQty = note.Damage, DamageUnit = note.QtyUnit, TruckLicense = Settings.TruckLicense, CitizenId = Settings.DriverLicense });
+                damageSvc.DamageCase(new DeliveryItemModel { ShipmentNo = shipment.ShipmentNo, ShippingCode = note.ShippingCode, DeliveryNo = note.DeliveryNo, ItemNo = note.Seq, OrderId = note.OrderId, MaterialCode = note.MaterialCode, DamageQty = note.Damage, DamageUnit = note.QtyUnit, TruckLicense = Settings.TruckLicense, CitizenId = Settings.DriverLicense });
             }
             sigStore.ShipmentNo = shipment.ShipmentNo;
             sigStore.LocationCode = shipment.DeliveryNotes[0].ShipToCode;

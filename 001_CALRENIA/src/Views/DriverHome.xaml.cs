@@ -130,11 +130,11 @@ namespace CALRENIA.Views
             {
              
                 ShipmentModel Shipping = new ShipmentModel();
-                string ShipmentNo = driverHomeVM.UserInfo.ShipmentData.ShipmentNo;
-                string ShipToCode = driverHomeVM.UserInfo.ShipmentData.DeliveryNotes[0].ShipToCode;
+                string ShipmentNo = shipment.ShipmentNo;
+                string ShipToCode = shipment.DeliveryNotes[0].ShipToCode;
                 string shippingCode = driverHomeVM.UserInfo.CheckShipmentStatus.ShippingCode;
                 string orderType = "";
-                if (driverHomeVM.UserInfo.ShipmentData.DeliveryNotes[0].OrderId.Substring(0, 2) == "OM")
+                if (shipment.DeliveryNotes[0].OrderId.Substring(0, 2) == "OM")
                 {
                     orderType = "OM";
                 }

@@ -44,9 +44,8 @@ namespace CALRENIA.Views
             if (LoadingPageVM.alldocking.Count() > 0)
             {
                 int dockIndex = LoadingPageVM.alldocking
-                    .Where(d => d.DockName == shipment.DockingNo)
-                    .Select(s => s.DockId).FirstOrDefault();
-                pckSelectDock.SelectedIndex = dockIndex - 1;
+                    .FindIndex(d => d.DockName == shipment.DockingNo);
+                pckSelectDock.SelectedIndex = dockIndex;
             }
         }
 
@@ -191,9 +190,9 @@ namespace CALRENIA.Views
 
                 shipment.DockingNo = dockingTemp;
                 shipment.ImageList = picStore.ImageList;
-                await PopupNavigation.Instance.PopAsync(true);
 
                 bool result = shipmentSvc.UpdateLoadingShipment(shipment).Result;
+                await PopupNavigation.Instance.PopAsync(true);
                 if (result)
                 {
                     await PopupNavigation.Instance.PushAsync(new ConfirmPopup(LoadingPageVM.Resources["Complete"],
@@ -204,7 +203,7 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(LoadingPageVM.Resources["Complete"],
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(LoadingPageVM.Resources["Warning"],
                                                         LoadingPageVM.Resources["PictureError"], "ALERT"), true);
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync(true);
@@ -212,7 +211,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(LoadingPageVM.Resources["Complete"],
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(LoadingPageVM.Resources["Warning"],
                                                         LoadingPageVM.Resources["PictureError"], "ALERT"), true);
                 await Task.Delay(2000);
                 await PopupNavigation.Instance.PopAsync(true);

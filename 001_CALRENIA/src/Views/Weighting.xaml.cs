@@ -115,6 +115,7 @@ namespace CALRENIA.Views
         private void ImgRefrest_Tapped(object sender, EventArgs e)
         {
             IShipmentService IShipmentService = new ShipmentService();
+            WeightingModel old = Weight;
             if (Weight.ShipmentStatus == "WEIGHTIN")
             {
 
@@ -122,18 +123,16 @@ namespace CALRENIA.Views
                 Weight.Driver_Name = WeightVM.DriverName;
                 Weight.ShipmentStatus = "WEIGHTIN";
 
-                Navigation.PushAsync(new Weighting(Weight, ShipmentNo, DeliveryNotes));
-
             }
             else
             {
 
                 Weight = IShipmentService.GetWeightingNoOut(Weight.ShippingCode, Weight.WeightingID);
                 Weight.Driver_Name = WeightVM.DriverName;
-                Weight.ShipmentNo = WeightVM.ShipmentNo;
-
-                Navigation.PushAsync(new Weighting(Weight, ShipmentNo, DeliveryNotes));
             }
+            Weight.ShipmentNo = ShipmentNo; Weight.ShippingCode = old.ShippingCode; Weight.TruckID = old.TruckID;
+            Weight.Diff = Weight.OUT_Weight - Weight.IN_Weight;
+            BindingContext = WeightVM = new WeightingViewModel(Weight);
         }
         protected override bool OnBackButtonPressed()
         {

@@ -55,6 +55,7 @@ namespace TMS.Dto
         public double ShipToLongitude { get; set; }
         public int Damage { get; set; }
         public int ItemHeight { get; set; }
+        public bool IsExpanded { get; set; }
         public string DeliveryStatus { get; set; }
         public string DeliveryStatusName { get; set; }
         public double ServiceRating { get; set; }

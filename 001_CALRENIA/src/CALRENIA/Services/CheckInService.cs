@@ -92,7 +92,7 @@ namespace CALRENIA.Services
                 if (response.IsSuccessStatusCode)
                 {
                     resultBool = JsonConvert.DeserializeObject<bool>(response.Content.ReadAsStringAsync().Result);
-                resultBool = true;}
+                }
             }
             catch (Exception ex)
             {
@@ -155,7 +155,7 @@ namespace CALRENIA.Services
                 if (response.IsSuccessStatusCode)
                 {
                     resultBool = JsonConvert.DeserializeObject<bool>(response.Content.ReadAsStringAsync().Result);
-                resultBool = true;}
+                }
             }
             catch (Exception ex)
             {

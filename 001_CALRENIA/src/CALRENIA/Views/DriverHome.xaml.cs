@@ -68,5 +68,13 @@ namespace CALRENIA.Views
         {
             Navigation.PushAsync(new ChatBot());
         }
+
+        private async void ReturnPalletProduct_Tapped(object sender, EventArgs e)
+        {
+            OncilckReturn.IsEnabled = false;
+            var driver = driverHomeVM.UserInfo.DriverInfo;
+            await Navigation.PushAsync(new PalletProduct(driverHomeVM.DeliveryStatus, driver.DriverName, driver.CitizenId, driverHomeVM.UserInfo.CheckShipmentStatus.ShippingCode, driver.TruckLicense));
+            OncilckReturn.IsEnabled = true;
+        }
     }
 }

@@ -88,6 +88,8 @@ namespace CALRENIA.Views
         async void TakePicture_Tapped(object sender, EventArgs e)
         {
             MediaFile file = await PictureProvider.TakeAndCrop(pictureConfirmVM);
+            if (file == null)
+                return;
 
             if (picStore.ImageList.Count() < 3)
             {

@@ -61,7 +61,7 @@ namespace CALRENIA.Views
 			}
 			else
 			{
-				await PopupNavigation.Instance.PushAsync(new ConfirmPopup(takePictureVM.Resources["Complete"], takePictureVM.Resources["PictureError"], "ALERT"));
+				await PopupNavigation.Instance.PushAsync(new ConfirmPopup(takePictureVM.Resources["Warning"], takePictureVM.Resources["PictureError"], "ALERT"));
 				await Task.Delay(2000);
 				await PopupNavigation.Instance.PopAsync(true);
 			}
@@ -123,6 +123,7 @@ namespace CALRENIA.Views
 					var imageItem = new ImageDataModel
 					{
 						ImgURI = resizeImage.Path,
+						ImageType = "DES", FileName = System.IO.Path.GetFileName(resizeImage.Path), ImageBytes = System.IO.File.ReadAllBytes(resizeImage.Path),
 						Gps = gps.Latitude.ToString() + "," + gps.Longitude.ToString(),
 						Address = address,
 						CaptureTime = capturetime.ToString("dd/MM/yyyy HH:mm:ss"),
@@ -137,9 +138,9 @@ namespace CALRENIA.Views
 					image.SetBinding(Xamarin.Forms.Image.SourceProperty, "ImgURI");
 					image.BindingContext = imageItem;
 
-					imageTruckBack.ImgURI = image.BindingContext.ToString();
-					imageTruckLeft.ImgURI = image.BindingContext.ToString();
-					imageTruckRight.ImgURI = image.BindingContext.ToString();
+					imageTruckBack.ImgURI = imageItem.ImgURI;
+					imageTruckLeft.ImgURI = imageItem.ImgURI;
+					imageTruckRight.ImgURI = imageItem.ImgURI;
 
 					btnDelete = new Button
 					{

@@ -60,6 +60,7 @@ namespace CALRENIA.Views
                     truckRegister.ImageList.Add(truckRegisterPicL.ImageList.FirstOrDefault());
                     truckRegister.ImageList.Add(truckRegisterPicF.ImageList.FirstOrDefault());
                     result = await imageStore.CheckIn(truckRegister);
+                    truckRegister.ImageList.RemoveRange(truckRegister.ImageList.Count - 2, 2);
                 }
             }
 
@@ -155,7 +156,8 @@ namespace CALRENIA.Views
                             var source = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
                             if (source)
                             {
-                                absoluteLayout.Children.Remove(stackLayoutImg);
+                                truckRegisterPicF.ImageList.RemoveAt(stackPictFrontCar.Children.IndexOf(stackLayoutImg) - 1);
+                                stackPictFrontCar.Children.Remove(stackLayoutImg);
                             }
                         };
 
@@ -181,21 +183,8 @@ namespace CALRENIA.Views
                                 truckRegister = new RegisterModel();
                                 truckRegister.TruckCode = takePicturesVM.VehRegNo;
                                 truckRegister.Latitude = "";
-                                truckRegister.Latitude = "";
+                                truckRegister.Longitude = "";
                                 truckRegister.ImageList = new List<ImageDataModel>();
-                            }
-
-                            if (imageBytes != null)
-                            {
-                                truckRegister.ImageList.Add(
-                                    new ImageDataModel
-                                    {
-                                        ImageData = Convert.ToBase64String(imageBytes),
-                                        ImageName = shippingCode + "-F.jpg",
-                                        ImageFolderPath = citizenId + "/" + shippingCode,
-                                        ImageDescription = ""
-                                    });
-
                             }
                         }
 
@@ -221,7 +210,7 @@ namespace CALRENIA.Views
                             truckRegisterPicF = new RegisterModel();
                             truckRegisterPicF.TruckCode = takePicturesVM.VehRegNo;
                             truckRegisterPicF.Latitude = "";
-                            truckRegisterPicF.Latitude = "";
+                            truckRegisterPicF.Longitude = "";
                             truckRegisterPicF.ImageList = new List<ImageDataModel>();
                         }
 
@@ -233,7 +222,7 @@ namespace CALRENIA.Views
                                     ImageData = Convert.ToBase64String(imageBytes),
                                     ImageName = shippingCode + "-F.jpg",
                                     ImageFolderPath = citizenId + "/" + shippingCode,
-                                    ImageDescription = "out-origin"
+                                    ImageDescription = ""
                                 });
 
                         }
@@ -316,7 +305,8 @@ namespace CALRENIA.Views
                             var source = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
                             if (source)
                             {
-                                absoluteLayout.Children.Remove(stackLayoutImg);
+                                truckRegister.ImageList.RemoveAt(stackPict.Children.IndexOf(stackLayoutImg) - 1);
+                                stackPict.Children.Remove(stackLayoutImg);
                             }
                         };
 
@@ -342,7 +332,7 @@ namespace CALRENIA.Views
                                 truckRegister = new RegisterModel();
                                 truckRegister.TruckCode = takePicturesVM.VehRegNo;
                                 truckRegister.Latitude = "";
-                                truckRegister.Latitude = "";
+                                truckRegister.Longitude = "";
                                 truckRegister.ImageList = new List<ImageDataModel>();
                             }
 
@@ -354,7 +344,7 @@ namespace CALRENIA.Views
                                         ImageData = Convert.ToBase64String(imageBytes),
                                         ImageName = shippingCode + "-out(origin).jpg",
                                         ImageFolderPath = citizenId + "/" + shippingCode,
-                                        ImageDescription = ""
+                                        ImageDescription = "out-origin"
                                     });
                             }
                         }
@@ -381,21 +371,8 @@ namespace CALRENIA.Views
                             truckRegisterPicL = new RegisterModel();
                             truckRegisterPicL.TruckCode = takePicturesVM.VehRegNo;
                             truckRegisterPicL.Latitude = "";
-                            truckRegisterPicL.Latitude = "";
+                            truckRegisterPicL.Longitude = "";
                             truckRegisterPicL.ImageList = new List<ImageDataModel>();
-                        }
-
-                        if (imageBytes != null)
-                        {
-                            truckRegisterPicL.ImageList.Add(
-                                new ImageDataModel
-                                {
-                                    ImageData = Convert.ToBase64String(imageBytes),
-                                    ImageName = shippingCode + "-out(origin).jpg",
-                                    ImageFolderPath = citizenId + "/" + shippingCode,
-                                    ImageDescription = "out-origin"
-                                });
-
                         }
                     }
 
@@ -476,7 +453,8 @@ namespace CALRENIA.Views
                             var source = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
                             if (source)
                             {
-                                absoluteLayout.Children.Remove(stackLayoutImg);
+                                truckRegisterPicL.ImageList.RemoveAt(stackPictLL.Children.IndexOf(stackLayoutImg) - 1);
+                                stackPictLL.Children.Remove(stackLayoutImg);
                             }
                         };
 
@@ -502,7 +480,7 @@ namespace CALRENIA.Views
                                 truckRegisterPicL = new RegisterModel();
                                 truckRegisterPicL.TruckCode = takePicturesVM.VehRegNo;
                                 truckRegisterPicL.Latitude = "";
-                                truckRegisterPicL.Latitude = "";
+                                truckRegisterPicL.Longitude = "";
                                 truckRegisterPicL.ImageList = new List<ImageDataModel>();
                             }
 

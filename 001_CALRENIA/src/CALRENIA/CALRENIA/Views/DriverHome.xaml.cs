@@ -291,7 +291,7 @@ namespace CALRENIA.Views
                     await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources["Warning"], driverHomeVM.Resources["LocationService"], "ALERT"));
                     await Task.Delay(2000);
                     await PopupNavigation.Instance.PopAsync();
-                    OncilckCheckin.IsEnabled = true;
+                    OncilckShipTo.IsEnabled = true;
                     return;
                 }
             }

@@ -23,7 +23,7 @@ namespace CALRENIA.Views.Popups
         }
         void BtnCancel_Clicked(object sender, EventArgs e)
         {
-            MessagingCenter.Send(this, "IsConfirm", false);
+            MessagingCenter.Send<DriverSignature, ImageDataModel>(this, "IsConfirm", null);
             PopupNavigation.Instance.PopAsync();
         }
         async void BtnSave_Clicked(object sender, System.EventArgs e)
@@ -51,7 +51,7 @@ namespace CALRENIA.Views.Popups
             }
             catch (Exception)
             {
-
+                itemsChecker = null;
             }
 
             MessagingCenter.Send(this, "IsConfirm", itemsChecker);

@@ -75,6 +75,7 @@ namespace CALRENIA.Views
             await PopupNavigation.Instance.PushAsync(new Views.Popups.AlertMessage(safetyVM.Resources["ConfirmAcceptShipment"], "", "", "CONFIRM"), true);
             MessagingCenter.Subscribe<Views.Popups.AlertMessage, bool>((App)Application.Current, "IsConfirm", (senderX, arg) =>
             {
+                MessagingCenter.Unsubscribe<Views.Popups.AlertMessage, bool>((App)Application.Current, "IsConfirm");
                 if (arg == true)
                 {
                     btnConfirm.IsEnabled = false;
@@ -145,7 +146,6 @@ namespace CALRENIA.Views
                         }
                     }
                 }
-                MessagingCenter.Unsubscribe<Views.Popups.AlertMessage, bool>((App)Application.Current, "IsConfirm");
             });
         }
 
@@ -194,7 +194,7 @@ namespace CALRENIA.Views
                             item.IsChecked = isChecked;
                         }
 
-                        Navigation.PushAsync(new Safety(true));
+                        Navigation.PushAsync(new Safety(isChecked));
                         Navigation.RemovePage(this);
                     }
                     MessagingCenter.Unsubscribe<Views.Popups.AlertMessage, bool>((App)Application.Current, "IsConfirm");

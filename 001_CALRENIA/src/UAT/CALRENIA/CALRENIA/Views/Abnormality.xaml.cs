@@ -58,6 +58,30 @@ namespace CALRENIA.Views
             stckButton.IsVisible = (StackContentHeight > e.ScrollY + Acceptable) ? true : false;
         }
 
+        private async void TakePicture_Tapped(object sender, EventArgs e)
+        {
+            if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera) != PermissionStatus.Granted
+                && (await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage, Permission.Camera))[Permission.Camera] != PermissionStatus.Granted)
+                return;
+            file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions { PhotoSize = PhotoSize.Small, Directory = "Sample", Name = "AbnormalImageTmp.png" });
+            if (file == null)
+                return;
+            var imageItem = new ImageDataModel { ImageByte = System.IO.File.ReadAllBytes(file.Path), ImageName = System.IO.Path.GetFileName(file.Path), ImagePath = file.Path };
+            picStore.ImageList.Add(imageItem);
+            image = new Image { Source = ImageSource.FromFile(file.Path), HeightRequest = 90, Aspect = Aspect.AspectFit };
+            btnDelete = new Button { Text = "X" };
+            var picture = new StackLayout { WidthRequest = 90, Children = { image, btnDelete } };
+            btnDelete.Clicked += async (s, args) =>
+            {
+                if (await DisplayAlert(abnormalityVM.Resources["DeletePicture"], "", abnormalityVM.Resources["Delete"], abnormalityVM.Resources["Cancel"]))
+                {
+                    stackPict.Children.Remove(picture);
+                    picStore.ImageList.Remove(imageItem);
+                }
+            };
+            stackPict.Children.Add(picture);
+        }
+
         private async void btnConfirm_Clicked(object sender, EventArgs e)
         {
             this.btnConfirm.IsEnabled = false;

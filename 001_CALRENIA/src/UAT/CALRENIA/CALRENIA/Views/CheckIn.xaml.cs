@@ -67,6 +67,8 @@ namespace CALRENIA.Views
                 if (results[Permission.Location] != PermissionStatus.Granted)
                 {
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ConfirmPopup(checkInVM.Resources["Warning"], checkInVM.Resources["LocationService"], "ALERT"), true);
+                    await System.Threading.Tasks.Task.Delay(2000);
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
                     this.btnConfirm.IsEnabled = true;
                     return;
                 }

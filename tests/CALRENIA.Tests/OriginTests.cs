@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALRENIA.ViewModels;
+using CALRENIA.Views;
+using Phone;
+using TmsServer;
+using TMS.Dto;
+using Xamarin.Forms;
+using Xunit;
+
+namespace CALRENIA.Tests
+{
+    // Issue 11: J10-J15 at the origin, with prasit (SH24001 at SP01, dock D1, weighing W2412002 of 11850 kg in).
+    public class OriginTests
+    {
+        const string No = "SH24001";
+        static readonly string[] Steps = { "ASSIGNED", "WEIGHTIN", "LOADING", "LOADED" };
+
+        static string Common(string key) => TextResources.For("Common")[key];
+
+        static string Scan(string key) => TextResources.For("ScanningPage")[key];
+
+        // Prasit logged in, his shipment accepted (J34) and taken through the origin steps up to `status` by the server's rules.
+        static AppHarness Prasit(string status, Action<Store> edit = null) => new AppHarness(st =>
+        {
+            var step = Array.IndexOf(Steps, status);
+            var s = new ShipmentModel { ShipmentNo = No, ShipmentStatus = "ACCEPT", ImageList = new List<ImageDataModel> { new ImageDataModel { ImageName = "l.jpg" } } };
+            st.UpdateStatus(s);
+            if (step >= 1 && st.WeighIn(new WeightingModel { ShipmentNo = No, WeightingID = "W2412002" }))
+                st.UpdateStatus(new ShipmentModel { ShipmentNo = No, ShipmentStatus = "WEIGHTIN" });
+            if (step >= 2)
+                st.Loading(new ShipmentModel { ShipmentNo = No });
+            if (step >= 3)
+                st.Loaded(s);
+            edit?.Invoke(st);
+        }).Boot().Login("prasit");
+
+        static T Server<T>(AppHarness h, Func<Store, T> read)
+        {
+            lock (h.Store)
+                return read(h.Store);
+        }
+
+        static (string Driver, string Shipment) Status(AppHarness h) =>
+            Server(h, st => (st.Driver("1100100000037").DeliveryStatus, st.Shipment(No).ShipmentStatus));
+
+        static int Images(AppHarness h, string kind) => Server(h, st => st.Images.Count(i => i.Kind == kind && i.Key == "SP01/" + No));
+
+        // Does a Phone command and waits until a popup shows every text (toasts go after 1-3 s).
+        static void Sees(AppHarness h, string command, params string[] texts)
+        {
+            Handset.Do(command);
+            h.WaitFor(() => texts.All(t => h.Popups.Any(p => FormsPlatform.Walk(p).Any(x => (x.Element as Label)?.Text == t))), string.Join(" / ", texts));
+        }
+
+        static void Origin(AppHarness h) => h.Tap("OncilckShippingpoint");
+
+        [Fact]
+        public void J10_WeighIn_ShowsTheTicket_RefreshKeepsIt_CompleteGivesWeightIn()
+        {
+            using var h = Prasit("ASSIGNED");
+            Origin(h);
+            Assert.Equal(Scan("WeighIn"), h.Text("lblJobstatus"));
+            h.Do("scan WEIGHT_IN");
+            var ticket = h.WaitPage<Weighting>();
+            Assert.Contains("W2412002", h.Screen);
+            Assert.Contains("11850", h.Screen);
+            var refresh = FormsPlatform.Run(() => FormsPlatform.Walk(ticket).Select(x => x.Element).OfType<Image>().First(i => i.Source.ToString() == "File: refresh.png"));
+            FormsPlatform.Tap(refresh);
+            AppHarness.Settle();
+            Assert.Same(ticket, h.Page);
+            Assert.Contains("11850", h.Screen);
+            h.Tap("btnComplete");
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("WEIGHTIN", "WEIGHTIN"), Status(h));
+            Assert.Equal(("W2412002", No), Server(h, st => (st.Shipment(No).ScaleNo, st.Weighings.First(w => w.WeightingID == "W2412002").ShipmentNo)));
+            Assert.True(h.Visible("OriginLoadDock"));
+        }
+
+        [Fact]
+        public void J10_NoWeightIn_NotWeighedIn_StatusUnchanged()
+        {
+            using var h = Prasit("ASSIGNED", st => st.Weighings.RemoveAll(w => w.TruckID == "70-1003"));
+            Origin(h);
+            Sees(h, "scan WEIGHT_IN", Scan("NotWeighedIn"));
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("ASSIGNED", "ACCEPT"), Status(h));
+        }
+
+        [Fact]
+        public void ScanOutOfStep_ScanNotComplete_WithTheExpectedStep_StatusUnchanged()
+        {
+            using var h = Prasit("ASSIGNED");
+            Origin(h);
+            Sees(h, "scan WEIGHT_OUT", Scan("ScanNotComplete"), Scan("ASSIGNED"));
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("ASSIGNED", "ACCEPT"), Status(h));
+            Assert.Null(Server(h, st => st.Weighings.First(w => w.WeightingID == "W2412002").ShipmentNo));
+        }
+
+        [Fact]
+        public void J11_DockAndLoadingPhoto_TheShipmentsDockPreselected_PickedDockAndPhotoStored()
+        {
+            // Dock ids are database ids, not positions in the list.
+            using var h = Prasit("WEIGHTIN", st => st.Docks.ForEach(d => d.DockId += 40));
+            Origin(h);
+            h.WaitPage<LoadingPage>();
+            var docks = h.Find<Picker>("pckSelectDock");
+            Assert.Equal(new[] { "D1", "D2", "D3" }, docks.Items);
+            Assert.Equal(0, docks.SelectedIndex);
+            Sees(h, "tap btnConfirm", Common("Warning"), Common("PictureError"));
+            h.Do("pick pckSelectDock D3");
+            h.Tap("frameImg");
+            Assert.False(h.Visible("frameImg"));
+            Sees(h, "tap btnConfirm", Common("TakePictureComplete"));
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("LOADING", "LOADING"), Status(h));
+            Assert.Equal("D3", Server(h, st => st.Shipment(No).DockingNo));
+            Assert.Equal(1, Images(h, "DOCK"));
+            Assert.True(h.Visible("OriginLoading"));
+        }
+
+        [Fact]
+        public void J12_DockQr_QueueRefused_ThenOurDockConfirmedRecordsTheLoading()
+        {
+            // Edge state: the driver weighed in while the shipment is still routed to the scanner.
+            using var h = Prasit("WEIGHTIN", st => st.Shipment(No).ShipmentStatus = "ACCEPT");
+            Origin(h);
+            Assert.Equal(Scan("Docking"), h.Text("lblJobstatus"));
+            Sees(h, "scan LOADING-D2", Scan("NotYetQueue"));
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("WEIGHTIN", "ACCEPT"), Status(h));
+            Origin(h);
+            h.Do("scan LOADING-D1");
+            h.WaitFor(() => h.Popups.LastOrDefault() is Views.Popups.PopupDetail, "PopupDetail");
+            Assert.Contains(No, h.Screen);
+            h.Tap("btnConfirmYes");
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("LOADING", "LOADING"), Status(h));
+            Assert.Equal("D1", Server(h, st => st.Shipment(No).DockingNo));
+        }
+
+        [Fact]
+        public void J13_LoadedTruckPhotos_UpToThree_GiveLoadedWithLoadingPhotos()
+        {
+            using var h = Prasit("LOADING");
+            Origin(h);
+            h.WaitPage<PictureConfirm>();
+            Sees(h, "tap btnConfirm", Common("PleaseTakePicture"));
+            for (int i = 0; i < 3; i++)
+                h.Tap("frameImg");
+            Assert.False(h.Visible("frameImg"));
+            Sees(h, "tap btnConfirm", Common("SaveSuccessfully"));
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("LOADED", "LOADED"), Status(h));
+            Assert.Equal(3, Images(h, "LOADED"));
+            Assert.Equal(TextResources.For("DriverHome")["SCANWEIGHTOUT"], h.Text("lblOriginColor"));
+        }
+
+        [Fact]
+        public void J14_ScanLoaded_AsLoading_GivesLoaded()
+        {
+            // Edge state: the shipment is loaded with its photos while the driver is still loading.
+            using var h = Prasit("LOADED", st => st.Driver("1100100000037").DeliveryStatus = "LOADING");
+            Origin(h);
+            Assert.IsType<ScanningPage>(h.Page);
+            Sees(h, "scan LOADED", Scan("SaveSuccessfully"));
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("LOADED", "LOADED"), Status(h));
+        }
+
+        [Fact]
+        public void J15_WeighOut_ShowsInAndOut_CompleteGivesIntransit()
+        {
+            using var h = Prasit("LOADED");
+            Origin(h);
+            Assert.Equal(Scan("WeighOut"), h.Text("lblJobstatus"));
+            h.Do("scan WEIGHT_OUT");
+            h.WaitPage<Weighting>();
+            Assert.True(h.Visible("stckWeightOut"));
+            foreach (var weight in new[] { "11850", "27640", "15790" })
+                Assert.Contains(weight, h.Screen);
+            h.Tap("btnComplete");
+            h.WaitPage<DriverHome>();
+            Assert.Equal(("INTRANSIT", "INTRANSIT"), Status(h));
+            Assert.True(Server(h, st => st.Shipment(No).DeliveryNotes.All(d => d.DeliveryStatus == "INTRANSIT") && st.Register(2).RegisterStatus == "COMPLETE"));
+            Assert.True(h.Visible("DestinationColor"));
+        }
+    }
+}
