@@ -6,6 +6,7 @@
 //   WaitPage<T>(), WaitFor(cond, what)   wait (20 s at most, failing with the screen) for a page or a condition;
 //   Tap(name), Type(name, text), Answer(button), Do("scan X" | "gps 14.5 100.9" | any Phone command), TapText(text)
 //                                 touch as the Phone does and wait until the app is idle;
+//   Shows(command, texts)         does the command and waits until popups have shown every text (a toast goes by itself);
 //   Page (the page under any popup), Popups, Find<T>(name), Text(name), Visible(name), Screen (the Phone's print);
 //   Store (lock it while reading), Api.
 // The UI thread, Application.Current and the popup stack are process-wide, so the tests run one at a time.
@@ -33,6 +34,7 @@ namespace CALRENIA.Tests
         readonly WebApplication server;
         public readonly Store Store;
         public readonly string Api;
+        readonly List<string> shown = new List<string>();
         readonly string settingsFile = Path.Combine(Path.GetTempPath(), "calrenia-test-" + Guid.NewGuid().ToString("N") + ".json");
 
         public AppHarness(Action<Store> seed = null)
@@ -48,6 +50,31 @@ namespace CALRENIA.Tests
             CrossMedia.PhoneCancels = false;
             lock (CrossPermissions.PhoneAnswers)
                 CrossPermissions.PhoneAnswers.Clear();
+            PopupNavigation.PhonePushed += Record;
+        }
+
+        void Record(PopupPage popup)
+        {
+            lock (shown)
+                shown.AddRange(Labels(popup));
+        }
+
+        static IEnumerable<string> Labels(Page popup) =>
+            FormsPlatform.Walk(popup).Select(x => (x.Element as Label)?.Text).Where(t => !string.IsNullOrEmpty(t)).ToList();
+
+        public void Shows(string command, params string[] texts)
+        {
+            Xunit.Assert.DoesNotContain("", texts);
+            lock (shown)
+                shown.Clear();
+            Handset.Do(command);
+            WaitFor(() =>
+            {
+                var seen = Popups.SelectMany(Labels).ToList();
+                lock (shown)
+                    seen.AddRange(shown);
+                return texts.All(t => seen.Any(l => l.Contains(t)));
+            }, string.Join(" / ", texts));
         }
 
         public AppHarness Boot()
@@ -147,6 +174,7 @@ namespace CALRENIA.Tests
 
         public void Dispose()
         {
+            PopupNavigation.PhonePushed -= Record;
             Settle();
             FormsPlatform.Run(() =>
             {

@@ -16,12 +16,6 @@ namespace CALRENIA.Tests
 
         static string T(string page, string key) => TextResources.For(page)[key];
 
-        // A toast shows for a moment: the command, then its text on a popup.
-        static void Shows(AppHarness h, string command, string text)
-        {
-            Handset.Do(command);
-            h.WaitFor(() => h.Popups.Count > 0 && h.Screen.Contains(text), text);
-        }
 
         static AppHarness SurveyedSomchai() =>
             new AppHarness(s => s.SafetyChecks.Add(new SafetyCheckedModel { DriverLicense = "1100100000011", CheckedDate = DateTime.Now, CheckedSafety = true }))
@@ -39,12 +33,12 @@ namespace CALRENIA.Tests
         public void J7_AvailableDriverNearSP01_ChecksIn_AndIsRegisteredInItsQueue()
         {
             using var h = SurveyedSomchai();
-            Shows(h, "tap imgMobileTicket", T("DriverHome", "NotRegister"));
+            h.Shows("tap imgMobileTicket", T("DriverHome", "NotRegister"));
             h.Do(NearSP01);
             h.Tap("OncilckCheckin");
             h.WaitPage<CheckIn>();
             Assert.Contains("Label: SP01", h.Screen);
-            Shows(h, "tap btnConfirm", T("CheckIn", "RegisterComplete"));
+            h.Shows("tap btnConfirm", T("CheckIn", "RegisterComplete"));
             h.WaitPage<DriverHome>();
             Assert.Equal(T("DriverHome", "REGISTERED"), h.Text("lblJobstatus"));
             Assert.True(h.Visible("TakePictureColor"));
@@ -60,9 +54,9 @@ namespace CALRENIA.Tests
         {
             using var h = SurveyedSomchai();
             h.Do("gps 15.2 101.6");
-            Shows(h, "tap OncilckCheckin", T("DriverHome", "LocationErrTitle"));
+            h.Shows("tap OncilckCheckin", T("DriverHome", "LocationErrTitle"));
             h.Do("gps 13.3612 100.9848");
-            Shows(h, "tap OncilckCheckin", T("DriverHome", "LocationNotRegister"));
+            h.Shows("tap OncilckCheckin", T("DriverHome", "LocationNotRegister"));
             h.WaitFor(() => h.Popups.Count == 0, "the toast gone");
             Assert.IsType<DriverHome>(h.Page);
             lock (h.Store)
@@ -74,7 +68,7 @@ namespace CALRENIA.Tests
         {
             using var h = new AppHarness(s => s.Images.RemoveAll(i => i.Kind == "CHECKIN" && i.Key == "2")).Boot().Login("prasit");
             Assert.False(h.Visible("HavePicture"));
-            Shows(h, "tap OncilckShippingpoint", T("DriverHome", "PleaseTakePicture"));
+            h.Shows("tap OncilckShippingpoint", T("DriverHome", "PleaseTakePicture"));
             h.Do(NearSP01);
             h.Tap("OncilckCheckin");
             h.WaitPage<TakePictures>();
@@ -85,7 +79,7 @@ namespace CALRENIA.Tests
             Photo(h, "frameTakePic", "outorigin");
             Photo(h, "frameTakePicL", "left");
             Assert.Equal(3, h.Screen.Split('\n').Count(l => l.EndsWith("Button: X")));
-            Shows(h, "tap btnConfirm", T("TakePictures", "TakePictureComplete"));
+            h.Shows("tap btnConfirm", T("TakePictures", "TakePictureComplete"));
             h.WaitPage<DriverHome>();
             Assert.True(h.Visible("HavePicture"));
             lock (h.Store)
@@ -108,7 +102,7 @@ namespace CALRENIA.Tests
             h.WaitPage<TakePictures>();
             Photo(h, "frameTakePicFrontCar", "front");
             Photo(h, "frameTakePicL", "left");
-            Shows(h, "tap btnConfirm", T("TakePictures", "PictureError"));
+            h.Shows("tap btnConfirm", T("TakePictures", "PictureError"));
             h.WaitFor(() => h.Popups.Count == 0, "the toast gone");
             Assert.IsType<TakePictures>(h.Page);
             lock (h.Store)

@@ -16,12 +16,6 @@ namespace CALRENIA.Tests
     {
         static string T(string key) => TextResources.For("DriverHome")[key];
 
-        // A toast shows for a moment: the command, then its text on a popup.
-        static void Shows(AppHarness h, string command, string text)
-        {
-            Handset.Do(command);
-            h.WaitFor(() => h.Popups.Any(p => FormsPlatform.Walk(p).Any(x => (x.Element as Label)?.Text == text)), text);
-        }
 
         static void BackHome(AppHarness h) => h.WaitFor(() => h.Popups.Count == 0 && h.Page is DriverHome, "home again");
 
@@ -58,7 +52,7 @@ namespace CALRENIA.Tests
             h.Tap("OncilckShipTo");
             h.WaitFor(() => h.Popups.LastOrDefault() is SelectPointPopup, "the drops");
             Assert.Contains("Rangsit Home Mart", h.Screen);
-            Shows(h, "pick listPoints 2", T("CheckinShipToComplete"));
+            h.Shows("pick listPoints 2", T("CheckinShipToComplete"));
             BackHome(h);
             Assert.Equal(T("CHECKINs"), h.Text("lblJobstatus"));
             Assert.Equal(T("TAKEPICCHECKIN"), h.Text("lblDestinationColor"));
@@ -75,7 +69,7 @@ namespace CALRENIA.Tests
             h.WaitPage<TakePictureDestination>();
             h.Tap("frameImg");
             h.Tap("frameImg");
-            Shows(h, "tap btnConfirm", T("TakePictureComplete"));
+            h.Shows("tap btnConfirm", T("TakePictureComplete"));
             BackHome(h);
             Assert.Equal(T("UNLOADPRODUCT"), h.Text("lblDestinationColor"));
             Assert.Equal("INTRANSIT/UNLOADING: UNLOADING INTRANSIT INTRANSIT", Statuses(h, "SH24002"));
@@ -93,7 +87,7 @@ namespace CALRENIA.Tests
             using var h = At("anan", 13.668, 100.634, Drops("SH24002", "CHECKIN", "CHECKIN"));
             h.Tap("OncilckShipTo");
             h.WaitPage<TakePictureDestination>();
-            Shows(h, "tap btnConfirm", T("PictureError"));
+            h.Shows("tap btnConfirm", T("PictureError"));
             h.WaitFor(() => h.Popups.Count == 0, "the toast gone");
             Assert.IsType<TakePictureDestination>(h.Page);
             Assert.Equal("INTRANSIT/CHECKIN: CHECKIN INTRANSIT INTRANSIT", Statuses(h, "SH24002"));
@@ -106,7 +100,7 @@ namespace CALRENIA.Tests
             h.Tap("OncilckShipTo");
             h.WaitPage<DeliveryConfirmGT>();
             Assert.Contains("Lat Krabang Construction", h.Screen);
-            Shows(h, "tap btnConfirmDoc", T("DeliveryCompleted"));
+            h.Shows("tap btnConfirmDoc", T("DeliveryCompleted"));
             BackHome(h);
             Assert.Equal("INTRANSIT/INTRANSIT: COMPLETE INTRANSIT", Statuses(h, "SH24003"));
             lock (h.Store)
@@ -122,11 +116,11 @@ namespace CALRENIA.Tests
             using var h = At("anan", 13.862, 100.514, Drops("SH24002", "UNLOADING", "COMPLETE", "COMPLETE", "UNLOADING"));
             h.Tap("OncilckShipTo");
             h.WaitPage<DeliveryConfirmGT>();
-            Shows(h, "tap btnConfirmDoc", T("DeliveryCompleted"));
+            h.Shows("tap btnConfirmDoc", T("DeliveryCompleted"));
             BackHome(h);
             Assert.Equal(T("COMPLETED"), h.Text("lblJobstatus"));
             Assert.Equal("COMPLETE/COMPLETED: COMPLETE COMPLETE COMPLETE", Statuses(h, "SH24002"));
-            Shows(h, "tap imgShipTo", T("NoItemsToDelivery"));
+            h.Shows("tap imgShipTo", T("NoItemsToDelivery"));
         }
 
         [Fact]
@@ -145,7 +139,7 @@ namespace CALRENIA.Tests
             h.Tap("lblSig");
             h.Do("sign");
             h.Tap("btnSave");
-            Shows(h, "tap btnConfirm", T("DeliveryCompleted"));
+            h.Shows("tap btnConfirm", T("DeliveryCompleted"));
             BackHome(h);
             Assert.Equal("INTRANSIT/INTRANSIT: COMPLETE INTRANSIT", Statuses(h, "SH24004"));
             lock (h.Store)
@@ -176,7 +170,7 @@ namespace CALRENIA.Tests
         public void J20_NoShipment_NoItemsToDelivery()
         {
             using var h = At("somsak", 14.529, 100.911);
-            Shows(h, "tap imgShipTo", T("NoItemsToDelivery"));
+            h.Shows("tap imgShipTo", T("NoItemsToDelivery"));
         }
 
         // Tile 3 refuses while a drop is still loading, and when the shipment shown is no longer the driver's job.
@@ -190,7 +184,7 @@ namespace CALRENIA.Tests
                 s.Shipment("SH24002").DeliveryNotes[2].DeliveryStatus = drop;
                 s.Shipment("SH24002").ShipmentStatus = shipment;
             });
-            Shows(h, "tap OncilckShipTo", T(message));
+            h.Shows("tap OncilckShipTo", T(message));
             h.WaitFor(() => h.Popups.Count == 0, "the toast gone");
             Assert.IsType<DriverHome>(h.Page);
             Assert.Equal(shipment + "/INTRANSIT: INTRANSIT INTRANSIT " + drop, Statuses(h, "SH24002"));

@@ -26,12 +26,6 @@ namespace CALRENIA.Tests
                 return read(h.Store);
         }
 
-        // A toast shows for a moment: the command, then its text on a popup.
-        static void Sees(AppHarness h, string command, string text)
-        {
-            Handset.Do(command);
-            h.WaitFor(() => h.Popups.Any(p => FormsPlatform.Walk(p).Any(x => (x.Element as Label)?.Text == text)), text);
-        }
 
         static T First<T>(AppHarness h) where T : Element =>
             FormsPlatform.Run(() => FormsPlatform.Walk(h.Page).Select(x => x.Element).OfType<T>().First());
@@ -112,7 +106,7 @@ namespace CALRENIA.Tests
             h.TapText(Common("TakePicture"));
             h.TapText("X");
             h.Answer(Common("Delete"));
-            Sees(h, "tap btnConfirm", Common("SaveSuccessful"));
+            h.Shows("tap btnConfirm", Common("SaveSuccessful"));
             h.WaitPage<DriverHome>();
             var c = Server(h, st => Assert.Single(st.Abnormals));
             Assert.Equal(("AB002", "Flat tyre on Route 1", "DRV003", "70-1003", "SH24001"), (c.ReasonCode, c.RemarkText, c.DriverLecense, c.TruckLicense, c.ShipmentNo));
@@ -126,7 +120,7 @@ namespace CALRENIA.Tests
             h.TapText(Home("Abnormality"));
             h.WaitPage<Abnormality>();
             h.Do("pick pckSelectCause อุบัติเหตุ");
-            Sees(h, "tap btnConfirm", Common("SaveNotSuccessful"));
+            h.Shows("tap btnConfirm", Common("SaveNotSuccessful"));
             h.WaitFor(() => h.Popups.Count == 0, "the toast gone");
             Assert.IsType<Abnormality>(h.Page);
             Assert.Empty(Server(h, st => st.Abnormals));
@@ -141,12 +135,12 @@ namespace CALRENIA.Tests
             Assert.Contains("Label: Annual leave", h.Screen);
             int Rows() => FormsPlatform.Run(() => First<ListView>(h).Cells.Count);
             int Count() => Server(h, st => st.DayOffs.Count(x => x.CitizenId == "1100100000011"));
-            Sees(h, "tap btnSave", Common("PleaseSelectAll"));
+            h.Shows("tap btnSave", Common("PleaseSelectAll"));
             Assert.Equal(1, Count());
             FormsPlatform.Pick(First<Picker>(h), "Sick leave");
             h.Do("pick 4 " + DateTime.Today.AddDays(2).ToString("yyyy-MM-dd"));
             h.Do("pick 6 " + DateTime.Today.AddDays(3).ToString("yyyy-MM-dd"));
-            Sees(h, "tap btnSave", Common("SaveSuccessfully"));
+            h.Shows("tap btnSave", Common("SaveSuccessfully"));
             var added = Server(h, st => st.DayOffs.Single(x => x.ReasonCode == "DO01"));
             Assert.Equal((DateTime.Today.AddDays(2), DateTime.Today.AddDays(3), "1100100000011"), (added.StartDate, added.EndDate, added.CitizenId));
             h.WaitFor(() => h.Screen.Contains("Label: Sick leave") && h.Popups.Count == 0, "the new request listed");

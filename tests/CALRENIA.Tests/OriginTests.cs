@@ -47,12 +47,6 @@ namespace CALRENIA.Tests
 
         static int Images(AppHarness h, string kind) => Server(h, st => st.Images.Count(i => i.Kind == kind && i.Key == "SP01/" + No));
 
-        // Does a Phone command and waits until a popup shows every text (toasts go after 1-3 s).
-        static void Sees(AppHarness h, string command, params string[] texts)
-        {
-            Handset.Do(command);
-            h.WaitFor(() => texts.All(t => h.Popups.Any(p => FormsPlatform.Walk(p).Any(x => (x.Element as Label)?.Text == t))), string.Join(" / ", texts));
-        }
 
         static void Origin(AppHarness h) => h.Tap("OncilckShippingpoint");
 
@@ -83,7 +77,7 @@ namespace CALRENIA.Tests
         {
             using var h = Prasit("ASSIGNED", st => st.Weighings.RemoveAll(w => w.TruckID == "70-1003"));
             Origin(h);
-            Sees(h, "scan WEIGHT_IN", Scan("NotWeighedIn"));
+            h.Shows("scan WEIGHT_IN", Scan("NotWeighedIn"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("ASSIGNED", "ACCEPT"), Status(h));
         }
@@ -93,7 +87,7 @@ namespace CALRENIA.Tests
         {
             using var h = Prasit("ASSIGNED");
             Origin(h);
-            Sees(h, "scan WEIGHT_OUT", Scan("ScanNotComplete"), Scan("ASSIGNED"));
+            h.Shows("scan WEIGHT_OUT", Scan("ScanNotComplete"), Scan("ASSIGNED"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("ASSIGNED", "ACCEPT"), Status(h));
             Assert.Null(Server(h, st => st.Weighings.First(w => w.WeightingID == "W2412002").ShipmentNo));
@@ -109,11 +103,11 @@ namespace CALRENIA.Tests
             var docks = h.Find<Picker>("pckSelectDock");
             Assert.Equal(new[] { "D1", "D2", "D3" }, docks.Items);
             Assert.Equal(0, docks.SelectedIndex);
-            Sees(h, "tap btnConfirm", Common("Warning"), Common("PictureError"));
+            h.Shows("tap btnConfirm", Common("Warning"), Common("PictureError"));
             h.Do("pick pckSelectDock D3");
             h.Tap("frameImg");
             Assert.False(h.Visible("frameImg"));
-            Sees(h, "tap btnConfirm", Common("TakePictureComplete"));
+            h.Shows("tap btnConfirm", Common("TakePictureComplete"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("LOADING", "LOADING"), Status(h));
             Assert.Equal("D3", Server(h, st => st.Shipment(No).DockingNo));
@@ -128,7 +122,7 @@ namespace CALRENIA.Tests
             using var h = Prasit("WEIGHTIN", st => st.Shipment(No).ShipmentStatus = "ACCEPT");
             Origin(h);
             Assert.Equal(Scan("Docking"), h.Text("lblJobstatus"));
-            Sees(h, "scan LOADING-D2", Scan("NotYetQueue"));
+            h.Shows("scan LOADING-D2", Scan("NotYetQueue"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("WEIGHTIN", "ACCEPT"), Status(h));
             Origin(h);
@@ -147,11 +141,11 @@ namespace CALRENIA.Tests
             using var h = Prasit("LOADING");
             Origin(h);
             h.WaitPage<PictureConfirm>();
-            Sees(h, "tap btnConfirm", Common("PleaseTakePicture"));
+            h.Shows("tap btnConfirm", Common("PleaseTakePicture"));
             for (int i = 0; i < 3; i++)
                 h.Tap("frameImg");
             Assert.False(h.Visible("frameImg"));
-            Sees(h, "tap btnConfirm", Common("SaveSuccessfully"));
+            h.Shows("tap btnConfirm", Common("SaveSuccessfully"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("LOADED", "LOADED"), Status(h));
             Assert.Equal(3, Images(h, "LOADED"));
@@ -165,7 +159,7 @@ namespace CALRENIA.Tests
             using var h = Prasit("LOADED", st => st.Driver("1100100000037").DeliveryStatus = "LOADING");
             Origin(h);
             Assert.IsType<ScanningPage>(h.Page);
-            Sees(h, "scan LOADED", Scan("SaveSuccessfully"));
+            h.Shows("scan LOADED", Scan("SaveSuccessfully"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("LOADED", "LOADED"), Status(h));
         }

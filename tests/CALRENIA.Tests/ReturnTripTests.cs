@@ -18,12 +18,6 @@ namespace CALRENIA.Tests
 
         static string Home(string key) => TextResources.For("DriverHome")[key];
 
-        // A toast shows for a moment: the command, then its text on a popup.
-        static void Shows(AppHarness h, string command, string text)
-        {
-            Handset.Do(command);
-            h.WaitFor(() => h.Popups.Count > 0 && h.Screen.Contains(text), text);
-        }
 
         // The trip as J29 leaves it (registered by its first weighing), and as J30/J31 leave it (returns unloaded).
         static void Registered(Store s, string cid, string type, string scaleNo, double weight, bool unloaded = false)
@@ -53,7 +47,7 @@ namespace CALRENIA.Tests
 
         static void ToHome(AppHarness h, string command, string text)
         {
-            Shows(h, command, text);
+            h.Shows(command, text);
             h.WaitPage<DriverHome>();
         }
 
@@ -70,7 +64,7 @@ namespace CALRENIA.Tests
             Open(h, "OncilckPallet", "OncilckWeightOut");
             h.WaitPage<WeightingProduct>();
             Assert.Contains("W2412011", h.Screen);
-            Shows(h, "tap btnComplete", T("TakePicturesBefore"));
+            h.Shows("tap btnComplete", T("TakePicturesBefore"));
             h.TapText(T("TakePicture"));
             ToHome(h, "tap btnComplete", T("RegisterComplete"));
             Assert.Equal(Home("PALLET"), h.Text("lblJobstatus"));
@@ -110,9 +104,9 @@ namespace CALRENIA.Tests
             h.Type("txtPalletNubmer", "PL-0001");
             h.Do("pick selectTypePallet1 1");
             h.Type("txtTypePalletQTY1", "12");
-            Shows(h, "tap btnComplete", T("WarningReturn"));
+            h.Shows("tap btnComplete", T("WarningReturn"));
             Sign(h, false);
-            Shows(h, "tap btnComplete", T("WarningReturn"));
+            h.Shows("tap btnComplete", T("WarningReturn"));
             Assert.IsType<ReturnPallet>(h.Page);
             Assert.Equal(("PALLET", null), (Server(h, Boonmee).Status, Server(h, Boonmee).Returned));
         }
@@ -150,7 +144,7 @@ namespace CALRENIA.Tests
             h.Tap("btnNext");
             h.Type("txtSkuNumber", "SKU-A");
             h.Type("txtProductQTY", "1");
-            Shows(h, "tap btnNext", T("WarningProduct"));
+            h.Shows("tap btnNext", T("WarningProduct"));
             var rows = FormsPlatform.Run(() => h.Find<ListView>("stackSumProduct").ItemsSource.Cast<ReturnItemModel>().ToList());
             Assert.Equal(4, Assert.Single(rows).Quantity);
         }
@@ -175,7 +169,7 @@ namespace CALRENIA.Tests
             Open(h, "OncilckProduct", "OncilckWeightIn");
             h.WaitPage<WeightingProduct>();
             var goods = Server(h, Kittisak).Register;
-            Shows(h, "tap btnEndJob", T("CompleteProduct"));
+            h.Shows("tap btnEndJob", T("CompleteProduct"));
             h.WaitPage<ReturnPalletProduct>();
             Assert.Equal(("COMPLETE", 9860.0, "AVAILABLE"), (goods.RegisterStatus, goods.WeightOut, Server(h, Kittisak).Status));
             h.Tap("OncilckWeightOut");
