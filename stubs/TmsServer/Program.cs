@@ -20,19 +20,15 @@ namespace TmsServer
         public UserLoginModel User;
         public MstDriverModel Me => S.DriverOf(User);
         public T B<T>() where T : new() => JsonConvert.DeserializeObject<T>(Body) ?? new T();
-        public string[] P(int n)
-        {
-            var a = Rest.Split('/');
-            return Enumerable.Range(0, n).Select(i => i < a.Length ? a[i] : "").ToArray();
-        }
+        public string[] P(int n) => Pad(Rest.Split('/'), n);
         // encodeUri token: base64 of iso-8859-1 "a|b|c", taken as the whole rest of the path
         public string[] Tok(int n)
         {
             string s;
             try { s = System.Text.Encoding.Latin1.GetString(Convert.FromBase64String(Rest)); } catch { s = ""; }
-            var a = s.Split('|');
-            return Enumerable.Range(0, n).Select(i => i < a.Length ? a[i] : "").ToArray();
+            return Pad(s.Split('|'), n);
         }
+        static string[] Pad(string[] a, int n) => Enumerable.Range(0, n).Select(i => i < a.Length ? a[i] : "").ToArray();
         public static double Num(string s) =>
             double.TryParse(s.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0;
     }
@@ -143,10 +139,11 @@ namespace TmsServer
             {
                 var b = c.B<DeliveryItemModel>();
                 if (b.ShipmentNo == null && b.DeliveryNo == null) return false;
+                Func<DeliveryItemModel, bool> same = i => b.ItemNo != 0 ? i.ItemNo == b.ItemNo : i.MaterialCode == b.MaterialCode;
                 var dn = st.Shipments.SelectMany(s => s.DeliveryNotes).FirstOrDefault(n => (b.DeliveryNo == null || n.DeliveryNo == b.DeliveryNo)
-                    && (b.ShipmentNo == null || n.ShipmentNo == b.ShipmentNo) && n.DeliveryItems.Any(i => b.ItemNo != 0 ? i.ItemNo == b.ItemNo : i.MaterialCode == b.MaterialCode));
+                    && (b.ShipmentNo == null || n.ShipmentNo == b.ShipmentNo) && n.DeliveryItems.Any(same));
                 if (dn == null || b.DamageQty < 0) return false;
-                var it = dn.DeliveryItems.First(i => b.ItemNo != 0 ? i.ItemNo == b.ItemNo : i.MaterialCode == b.MaterialCode);
+                var it = dn.DeliveryItems.First(same);
                 it.DamageQty = b.DamageQty;
                 it.DamageUnit = b.DamageUnit ?? it.QtyUnit;
                 dn.Damage = dn.DeliveryItems.Sum(i => i.DamageQty);
@@ -257,17 +254,19 @@ namespace TmsServer
                 s.ScaleNo = b.TruckScaleNo;
                 return true;
             });
+            // A weighing in of the truck at the point that no register has taken and no OUT reading has closed.
+            static bool WeighedIn(WeightingModel w, ShipmentSearchModel b) =>
+                w.ShippingCode == b.ShippingCode && w.TruckID == b.TruckLicense && w.IN_Weight > 0 && w.Id == 0 && w.OUT_Weight == 0;
             Map("POST", "Shipment/GetWeightingNo", c =>
             {
                 var b = c.B<ShipmentSearchModel>();
-                return st.Weighings.Where(w => w.ShippingCode == b.ShippingCode && w.TruckID == b.TruckLicense && w.IN_Weight > 0 && w.Id == 0
-                    && w.OUT_Weight == 0 && (w.ShipmentNo == null || w.ShipmentNo == b.ShipmentNo)).OrderBy(w => w.ShipmentNo == null).FirstOrDefault() ?? new WeightingModel();
+                return st.Weighings.Where(w => WeighedIn(w, b) && (w.ShipmentNo == null || w.ShipmentNo == b.ShipmentNo))
+                    .OrderBy(w => w.ShipmentNo == null).FirstOrDefault() ?? new WeightingModel();
             });
             Map("POST", "Shipment/GetWeightingNoReturn", c =>
             {
                 var b = c.B<ShipmentSearchModel>();
-                return st.Weighings.FirstOrDefault(w => w.ShippingCode == b.ShippingCode && w.TruckID == b.TruckLicense && w.IN_Weight > 0 && w.Id == 0
-                    && w.OUT_Weight == 0 && w.ShipmentNo == null) ?? new WeightingModel();
+                return st.Weighings.FirstOrDefault(w => WeighedIn(w, b) && w.ShipmentNo == null) ?? new WeightingModel();
             });
             Map("POST", "Shipment/UpdateWhightInStatus", c => st.WeighIn(c.B<WeightingModel>()));
             Map("GET", "Shipment/GetWeightingNoOut", c =>

@@ -225,10 +225,14 @@ namespace TmsServer
             return q;
         }
 
+        // The return trip's open register: the one given, else the driver's open one.
+        RegisterModel OpenReturn(int id, MstDriverModel me) =>
+            (Register(id) ?? (me == null ? null : OpenRegister(me.CitizenId))) is { RegisterType: not "REGISTER", RegisterStatus: not "COMPLETE" } r ? r : null;
+
         public bool CompleteReturn(int id, double weightOut, MstDriverModel me)
         {
-            var r = Register(id) ?? (me == null ? null : OpenRegister(me.CitizenId));
-            if (r == null || r.RegisterType == "REGISTER" || r.RegisterStatus == "COMPLETE") return false;
+            var r = OpenReturn(id, me);
+            if (r == null) return false;
             r.WeightOut = weightOut;
             r.CheckOutDate = r.CompleteDate = DateTime.Now;
             r.RegisterStatus = "COMPLETE";
@@ -239,8 +243,8 @@ namespace TmsServer
 
         public bool Returned(ReturnResult b, bool pallet, MstDriverModel me)
         {
-            var r = Register(b.RegisterId) ?? (me == null ? null : OpenRegister(me.CitizenId));
-            if (r == null || r.RegisterType == "REGISTER" || r.RegisterStatus == "COMPLETE" || (pallet ? b.Pallets.Count : b.Returns.Count) == 0) return false;
+            var r = OpenReturn(b.RegisterId, me);
+            if (r == null || (pallet ? b.Pallets.Count : b.Returns.Count) == 0) return false;
             b.RegisterId = r.Id;
             b.ShippingCode ??= r.ShippingCode;
             b.CreatedDate = DateTime.Now;
