@@ -7,8 +7,8 @@
 //   Tap(name), Type(name, text), Answer(button), Do("scan X" | "gps 14.5 100.9" | any Phone command), TapText(text)
 //                                 touch as the Phone does and wait until the app is idle;
 //   Shows(command, texts)         does the command and waits until popups have shown every text (a toast goes by itself);
-//   Page (the page under any popup), Popups, Find<T>(name), Text(name), Visible(name), Screen (the Phone's print);
-//   Store (lock it while reading), Api.
+//   Page (the page under any popup), Popups, Find<T>(name), All<T>(), Text(name), Visible(name), Screen (the Phone's print);
+//   Store (lock it while reading, or Read(store => ...)), Api.
 // The UI thread, Application.Current and the popup stack are process-wide, so the tests run one at a time.
 using System;
 using System.Collections.Generic;
@@ -102,7 +102,7 @@ namespace CALRENIA.Tests
             return this;
         }
 
-        public static void Settle() => FormsPlatform.WaitIdle(30000);
+        public static void Settle() => Handset.Settle();
 
         public Page Page => FormsPlatform.Run(() =>
         {
@@ -161,6 +161,15 @@ namespace CALRENIA.Tests
         public T Find<T>(string name) where T : Element => FormsPlatform.Run(() =>
             Popups.Reverse().Cast<Page>().Append(Page).SelectMany(p => FormsPlatform.Walk(p, false)).Select(x => x.Element)
                 .OfType<T>().FirstOrDefault(e => e.StyleId == name)) ?? throw new ArgumentException("No " + name + ". The screen:\n" + Screen);
+
+        // The shown elements of kind T on the page (not on the popups).
+        public List<T> All<T>() where T : Element => FormsPlatform.Run(() => FormsPlatform.Walk(Page).Select(x => x.Element).OfType<T>().ToList());
+
+        public T Read<T>(Func<Store, T> read)
+        {
+            lock (Store)
+                return read(Store);
+        }
 
         public string Text(string name)
         {

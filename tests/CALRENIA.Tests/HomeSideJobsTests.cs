@@ -20,16 +20,6 @@ namespace CALRENIA.Tests
 
         static string Home(string key) => TextResources.For("DriverHome")[key];
 
-        static T Server<T>(AppHarness h, Func<TmsServer.Store, T> read)
-        {
-            lock (h.Store)
-                return read(h.Store);
-        }
-
-
-        static T First<T>(AppHarness h) where T : Element =>
-            FormsPlatform.Run(() => FormsPlatform.Walk(h.Page).Select(x => x.Element).OfType<T>().First());
-
         // Prasit's SH24001 (ASSIGN): the delivery notes, Accept, the checklist ticked but `unticked` items.
         static AppHarness CheckList(int unticked)
         {
@@ -38,8 +28,8 @@ namespace CALRENIA.Tests
             h.WaitPage<DeliveryNote>();
             Assert.True(h.Visible("btnAccept"));
             h.Tap("btnAccept");
-            var page = h.WaitPage<TruckCheckList>();
-            var boxes = FormsPlatform.Run(() => FormsPlatform.Walk(page).Select(x => x.Element).OfType<CheckBox>().Where(c => c.StyleId != "checkAllDefaultList").ToList());
+            h.WaitPage<TruckCheckList>();
+            var boxes = h.All<CheckBox>().Where(c => c.StyleId != "checkAllDefaultList").ToList();
             Assert.Equal(8, boxes.Count);
             boxes.Skip(unticked).ToList().ForEach(b => FormsPlatform.Check(b, true));
             h.Tap("btnConfirm");
@@ -54,7 +44,7 @@ namespace CALRENIA.Tests
             h.WaitPage<DeliveryNote>();
             foreach (var text in new[] { "Bangna Hardware", "45 Bangna-Trad Rd, Bangkok", "Rangsit Home Mart", "Nonthaburi Builder", "Saraburi Plant", "99 Mittraphap Rd, Kaeng Khoi, Saraburi" })
                 Assert.Contains(text, h.Screen);
-            Assert.Equal(3, FormsPlatform.Run(() => First<ListView>(h).Cells.Count));
+            Assert.Equal(3, FormsPlatform.Run(() => h.All<ListView>()[0].Cells.Count));
             Assert.DoesNotContain("Fine sand 25 kg", h.Screen);
             Assert.False(h.Visible("stkAcceptShipment"));
             h.Do("pick 1 3");
@@ -74,7 +64,7 @@ namespace CALRENIA.Tests
             Assert.Contains(Common("ConfirmAcceptShipment"), h.Screen);
             h.Tap("btnConfirmYes");
             h.WaitPage<DriverHome>();
-            Assert.Equal("ACCEPT", Server(h, st => st.Shipment("SH24001").ShipmentStatus));
+            Assert.Equal("ACCEPT", h.Read(st => st.Shipment("SH24001").ShipmentStatus));
             h.Tap("OncilckDetailProduct");
             h.WaitPage<DeliveryNote>();
             Assert.False(h.Visible("stkAcceptShipment"));
@@ -88,7 +78,7 @@ namespace CALRENIA.Tests
             Assert.Contains(Common("PleaseSelectAll"), h.Screen);
             h.TapText(Common("OK"));
             Assert.IsType<TruckCheckList>(h.Page);
-            Assert.Equal("ASSIGN", Server(h, st => st.Shipment("SH24001").ShipmentStatus));
+            Assert.Equal("ASSIGN", h.Read(st => st.Shipment("SH24001").ShipmentStatus));
         }
 
         [Fact]
@@ -108,7 +98,7 @@ namespace CALRENIA.Tests
             h.Answer(Common("Delete"));
             h.Shows("tap btnConfirm", Common("SaveSuccessful"));
             h.WaitPage<DriverHome>();
-            var c = Server(h, st => Assert.Single(st.Abnormals));
+            var c = h.Read(st => Assert.Single(st.Abnormals));
             Assert.Equal(("AB002", "Flat tyre on Route 1", "DRV003", "70-1003", "SH24001"), (c.ReasonCode, c.RemarkText, c.DriverLecense, c.TruckLicense, c.ShipmentNo));
             Assert.Equal("tyre", Encoding.ASCII.GetString(Assert.Single(c.ImageList).ImageByte));
         }
@@ -123,7 +113,7 @@ namespace CALRENIA.Tests
             h.Shows("tap btnConfirm", Common("SaveNotSuccessful"));
             h.WaitFor(() => h.Popups.Count == 0, "the toast gone");
             Assert.IsType<Abnormality>(h.Page);
-            Assert.Empty(Server(h, st => st.Abnormals));
+            Assert.Empty(h.Read(st => st.Abnormals));
         }
 
         [Fact]
@@ -133,22 +123,22 @@ namespace CALRENIA.Tests
             h.TapText(Home("DayOff"));
             h.WaitPage<DriverDayOff>();
             Assert.Contains("Label: Annual leave", h.Screen);
-            int Rows() => FormsPlatform.Run(() => First<ListView>(h).Cells.Count);
-            int Count() => Server(h, st => st.DayOffs.Count(x => x.CitizenId == "1100100000011"));
+            int Rows() => FormsPlatform.Run(() => h.All<ListView>()[0].Cells.Count);
+            int Count() => h.Read(st => st.DayOffs.Count(x => x.CitizenId == "1100100000011"));
             h.Shows("tap btnSave", Common("PleaseSelectAll"));
             Assert.Equal(1, Count());
-            FormsPlatform.Pick(First<Picker>(h), "Sick leave");
+            FormsPlatform.Pick(h.All<Picker>()[0], "Sick leave");
             h.Do("pick 4 " + DateTime.Today.AddDays(2).ToString("yyyy-MM-dd"));
             h.Do("pick 6 " + DateTime.Today.AddDays(3).ToString("yyyy-MM-dd"));
             h.Shows("tap btnSave", Common("SaveSuccessfully"));
-            var added = Server(h, st => st.DayOffs.Single(x => x.ReasonCode == "DO01"));
+            var added = h.Read(st => st.DayOffs.Single(x => x.ReasonCode == "DO01"));
             Assert.Equal((DateTime.Today.AddDays(2), DateTime.Today.AddDays(3), "1100100000011"), (added.StartDate, added.EndDate, added.CitizenId));
             h.WaitFor(() => h.Screen.Contains("Label: Sick leave") && h.Popups.Count == 0, "the new request listed");
             Assert.Equal(2, Rows());
             h.Do("pick 8 1");
             h.Answer(Common("Delete"));
             Assert.Equal(1, Count());
-            Assert.Equal("DO03", Server(h, st => st.DayOffs.Single(x => x.CitizenId == "1100100000011").ReasonCode));
+            Assert.Equal("DO03", h.Read(st => st.DayOffs.Single(x => x.CitizenId == "1100100000011").ReasonCode));
             Assert.Equal(1, Rows());
             Assert.DoesNotContain("Label: Sick leave", h.Screen);
         }
@@ -162,7 +152,7 @@ namespace CALRENIA.Tests
             h.WaitPage<DriverProfile>();
             foreach (var text in new[] { "Prasit Wongsa", "1100100000037", "70-1003", "C100", Common("Carrier") })
                 Assert.Contains("Label: " + text, h.Screen);
-            var source = Assert.IsType<StreamImageSource>(First<Image>(h).Source);
+            var source = Assert.IsType<StreamImageSource>(h.All<Image>()[0].Source);
             var shown = new MemoryStream();
             (await source.Stream(default)).CopyTo(shown);
             Assert.Equal(picture, shown.ToArray());
@@ -177,7 +167,7 @@ namespace CALRENIA.Tests
             h.Tap("OncilckSDCR");
             Assert.Equal(web + "SDCR/Index?id=" + id, Handset.Browser);
             h.Do("back");
-            FormsPlatform.Tap(FormsPlatform.Run(() => FormsPlatform.Walk(h.Page).Select(x => x.Element).OfType<Image>().First(i => i.Source.ToString() == "File: ChatBot.png")));
+            FormsPlatform.Tap(h.All<Image>().First(i => i.Source.ToString() == "File: ChatBot.png"));
             h.WaitPage<ChatBot>();
             Assert.Equal(web + "QABoard/Index?id=" + id, h.Find<WebView>("webView").Source.ToString());
         }

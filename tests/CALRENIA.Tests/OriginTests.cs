@@ -36,16 +36,10 @@ namespace CALRENIA.Tests
             edit?.Invoke(st);
         }).Boot().Login("prasit");
 
-        static T Server<T>(AppHarness h, Func<Store, T> read)
-        {
-            lock (h.Store)
-                return read(h.Store);
-        }
-
         static (string Driver, string Shipment) Status(AppHarness h) =>
-            Server(h, st => (st.Driver("1100100000037").DeliveryStatus, st.Shipment(No).ShipmentStatus));
+            h.Read(st => (st.Driver("1100100000037").DeliveryStatus, st.Shipment(No).ShipmentStatus));
 
-        static int Images(AppHarness h, string kind) => Server(h, st => st.Images.Count(i => i.Kind == kind && i.Key == "SP01/" + No));
+        static int Images(AppHarness h, string kind) => h.Read(st => st.Images.Count(i => i.Kind == kind && i.Key == "SP01/" + No));
 
 
         static void Origin(AppHarness h) => h.Tap("OncilckShippingpoint");
@@ -60,7 +54,7 @@ namespace CALRENIA.Tests
             var ticket = h.WaitPage<Weighting>();
             Assert.Contains("W2412002", h.Screen);
             Assert.Contains("11850", h.Screen);
-            var refresh = FormsPlatform.Run(() => FormsPlatform.Walk(ticket).Select(x => x.Element).OfType<Image>().First(i => i.Source.ToString() == "File: refresh.png"));
+            var refresh = h.All<Image>().First(i => i.Source.ToString() == "File: refresh.png");
             FormsPlatform.Tap(refresh);
             AppHarness.Settle();
             Assert.Same(ticket, h.Page);
@@ -68,7 +62,7 @@ namespace CALRENIA.Tests
             h.Tap("btnComplete");
             h.WaitPage<DriverHome>();
             Assert.Equal(("WEIGHTIN", "WEIGHTIN"), Status(h));
-            Assert.Equal(("W2412002", No), Server(h, st => (st.Shipment(No).ScaleNo, st.Weighings.First(w => w.WeightingID == "W2412002").ShipmentNo)));
+            Assert.Equal(("W2412002", No), h.Read(st => (st.Shipment(No).ScaleNo, st.Weighings.First(w => w.WeightingID == "W2412002").ShipmentNo)));
             Assert.True(h.Visible("OriginLoadDock"));
         }
 
@@ -90,7 +84,7 @@ namespace CALRENIA.Tests
             h.Shows("scan WEIGHT_OUT", Scan("ScanNotComplete"), Scan("ASSIGNED"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("ASSIGNED", "ACCEPT"), Status(h));
-            Assert.Null(Server(h, st => st.Weighings.First(w => w.WeightingID == "W2412002").ShipmentNo));
+            Assert.Null(h.Read(st => st.Weighings.First(w => w.WeightingID == "W2412002").ShipmentNo));
         }
 
         [Fact]
@@ -110,7 +104,7 @@ namespace CALRENIA.Tests
             h.Shows("tap btnConfirm", Common("TakePictureComplete"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("LOADING", "LOADING"), Status(h));
-            Assert.Equal("D3", Server(h, st => st.Shipment(No).DockingNo));
+            Assert.Equal("D3", h.Read(st => st.Shipment(No).DockingNo));
             Assert.Equal(1, Images(h, "DOCK"));
             Assert.True(h.Visible("OriginLoading"));
         }
@@ -132,7 +126,7 @@ namespace CALRENIA.Tests
             h.Tap("btnConfirmYes");
             h.WaitPage<DriverHome>();
             Assert.Equal(("LOADING", "LOADING"), Status(h));
-            Assert.Equal("D1", Server(h, st => st.Shipment(No).DockingNo));
+            Assert.Equal("D1", h.Read(st => st.Shipment(No).DockingNo));
         }
 
         [Fact]
@@ -178,7 +172,7 @@ namespace CALRENIA.Tests
             h.Tap("btnComplete");
             h.WaitPage<DriverHome>();
             Assert.Equal(("INTRANSIT", "INTRANSIT"), Status(h));
-            Assert.True(Server(h, st => st.Shipment(No).DeliveryNotes.All(d => d.DeliveryStatus == "INTRANSIT") && st.Register(2).RegisterStatus == "COMPLETE"));
+            Assert.True(h.Read(st => st.Shipment(No).DeliveryNotes.All(d => d.DeliveryStatus == "INTRANSIT") && st.Register(2).RegisterStatus == "COMPLETE"));
             Assert.True(h.Visible("DestinationColor"));
         }
     }

@@ -51,11 +51,8 @@ namespace CALRENIA.Tests
             h.WaitPage<DriverHome>();
         }
 
-        static (RegisterModel Register, string Status, ReturnResult Returned) Server(AppHarness h, string cid)
-        {
-            lock (h.Store)
-                return (h.Store.Registers.Last(r => r.CitizenId == cid), h.Store.Driver(cid).DeliveryStatus, h.Store.Returns.SingleOrDefault());
-        }
+        static (RegisterModel Register, string Status, ReturnResult Returned) Server(AppHarness h, string cid) =>
+            h.Read(s => (s.Registers.Last(r => r.CitizenId == cid), s.Driver(cid).DeliveryStatus, s.Returns.SingleOrDefault()));
 
         [Fact]
         public void J29_FirstWeighing_NeedsAPhoto_ThenRegistersThePalletReturn()

@@ -29,7 +29,7 @@ namespace CALRENIA.Tests
 
         static void TakeEveryPhotoAsked(AppHarness h)
         {
-            var frames = FormsPlatform.Run(() => FormsPlatform.Walk(h.Page).Select(x => x.Element).Where(e => e.StyleId == "frameTakePic").ToList());
+            var frames = h.All<Element>().Where(e => e.StyleId == "frameTakePic").ToList();
             frames.ForEach(f => FormsPlatform.Tap(f));
             AppHarness.Settle();
         }
@@ -75,7 +75,7 @@ namespace CALRENIA.Tests
             h.Do("back");
             Assert.Empty(h.Popups);
             Assert.IsType<Safety>(h.Page);
-            var boxes = FormsPlatform.Run(() => FormsPlatform.Walk(h.Page).Select(x => x.Element).OfType<CheckBox>().ToList());
+            var boxes = h.All<CheckBox>();
             boxes.ForEach(b => FormsPlatform.Check(b, true));
             Confirm(h);
             h.WaitPage<DriverHome>();
