@@ -58,15 +58,14 @@ namespace CALRENIA.ViewModels
         static string Find(string set, string key)
         {
             var name = "CALRENIA.Resources." + set;
-            if (!embedded.Contains(name + ".resources"))
-                return null;
             ResourceManager manager;
             lock (managers)
             {
+                // A set without a .resx (most pages) is kept as null, so the resource names are searched once per set.
                 if (!managers.TryGetValue(name, out manager))
-                    managers[name] = manager = new ResourceManager(name, typeof(TextResources).Assembly) { IgnoreCase = true };
+                    managers[name] = manager = embedded.Contains(name + ".resources") ? new ResourceManager(name, typeof(TextResources).Assembly) { IgnoreCase = true } : null;
             }
-            return manager.GetString(key, CultureInfo.InvariantCulture);
+            return manager?.GetString(key, CultureInfo.InvariantCulture);
         }
     }
 }
