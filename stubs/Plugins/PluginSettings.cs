@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
+using Newtonsoft.Json;
 using Plugin.Settings.Abstractions;
 
 namespace Plugin.Settings.Abstractions
@@ -29,7 +29,7 @@ namespace Plugin.Settings
         {
             static Dictionary<string, string> Load()
             {
-                return File.Exists(FilePath) ? Parse(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
+                return (File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : null) ?? new Dictionary<string, string>();
             }
 
             public T GetValueOrDefault<T>(string key, T defaultValue = default(T))
@@ -69,69 +69,8 @@ namespace Plugin.Settings
 
             static void Save(Dictionary<string, string> values)
             {
-                var json = new StringBuilder("{");
-                foreach (var pair in values)
-                    json.Append(json.Length > 1 ? ",\n " : "\n ").Append(Quote(pair.Key)).Append(": ").Append(Quote(pair.Value));
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
-                File.WriteAllText(FilePath, json.Append("\n}\n").ToString());
-            }
-
-            static string Quote(string s)
-            {
-                var sb = new StringBuilder("\"");
-                foreach (var c in s)
-                {
-                    if (c == '"' || c == '\\')
-                        sb.Append('\\').Append(c);
-                    else if (c < ' ')
-                        sb.Append("\\u").Append(((int)c).ToString("x4"));
-                    else
-                        sb.Append(c);
-                }
-                return sb.Append('"').ToString();
-            }
-
-            // A flat JSON object of strings, as Save writes it.
-            static Dictionary<string, string> Parse(string json)
-            {
-                var result = new Dictionary<string, string>();
-                string key = null;
-                for (int i = 0; i < json.Length;)
-                {
-                    if (json[i] != '"')
-                        i++;
-                    else if (key == null)
-                        key = ReadString(json, ref i);
-                    else
-                    {
-                        result[key] = ReadString(json, ref i);
-                        key = null;
-                    }
-                }
-                return result;
-            }
-
-            static string ReadString(string json, ref int i)
-            {
-                var sb = new StringBuilder();
-                for (i++; json[i] != '"'; i++)
-                {
-                    if (json[i] != '\\')
-                    {
-                        sb.Append(json[i]);
-                        continue;
-                    }
-                    char e = json[++i];
-                    if (e == 'u')
-                    {
-                        sb.Append((char)Convert.ToInt32(json.Substring(i + 1, 4), 16));
-                        i += 4;
-                    }
-                    else
-                        sb.Append(e == 'n' ? '\n' : e == 't' ? '\t' : e == 'r' ? '\r' : e == 'b' ? '\b' : e == 'f' ? '\f' : e);
-                }
-                i++;
-                return sb.ToString();
+                File.WriteAllText(FilePath, JsonConvert.SerializeObject(values, Formatting.Indented));
             }
         }
     }

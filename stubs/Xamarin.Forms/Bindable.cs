@@ -391,8 +391,7 @@ namespace Xamarin.Forms
             var t = obj.GetType();
             if (p.Name != null)
             {
-                var pi = t.GetProperty(p.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy, null, null, Type.EmptyTypes, null)
-                    ?? t.GetProperties(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == p.Name && x.GetIndexParameters().Length == 0);
+                var pi = t.GetProperty(p.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy, null, null, Type.EmptyTypes, null);
                 if (pi == null)
                 {
                     var fi = t.GetField(p.Name, BindingFlags.Public | BindingFlags.Instance);

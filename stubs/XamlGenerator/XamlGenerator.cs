@@ -40,7 +40,7 @@ namespace XamlGenerator
                 return (bad + ".error.g.cs", "#error " + bad + ": " + e.Message.Replace('\n', ' ').Replace('\r', ' ') + "\n");
             }
             var root = doc.Root;
-            var cls = XNs.Select(n => (string)root.Attribute(XName.Get("Class", n))).FirstOrDefault(c => c != null);
+            var cls = XAttr(root, "Class");
             if (string.IsNullOrWhiteSpace(cls))
                 return (null, null);
             cls = cls.Trim();
@@ -73,11 +73,11 @@ namespace XamlGenerator
             var local = e.Name.LocalName;
             if (e.Name.NamespaceName == FormsNs && (local == "DataTemplate" || local == "ControlTemplate"))
                 return;
-            var xname = XNs.Select(n => (string)e.Attribute(XName.Get("Name", n))).FirstOrDefault(v => v != null);
+            var xname = XAttr(e, "Name");
             var type = TypeOf(e.Name);
             if (xname != null && type != null && !fields.Any(f => f.Item3.TrimStart('@') == xname))
             {
-                var mod = XNs.Select(n => (string)e.Attribute(XName.Get("FieldModifier", n))).FirstOrDefault(v => v != null);
+                var mod = XAttr(e, "FieldModifier");
                 mod = mod?.Trim().ToLowerInvariant().Replace("notpublic", "internal");
                 if (!Modifiers.Contains(mod))
                     mod = "private";
@@ -87,6 +87,8 @@ namespace XamlGenerator
             foreach (var c in e.Elements())
                 Collect(c, fields);
         }
+
+        static string XAttr(XElement e, string name) => XNs.Select(n => (string)e.Attribute(XName.Get(name, n))).FirstOrDefault(v => v != null);
 
         static string TypeOf(XName n)
         {
