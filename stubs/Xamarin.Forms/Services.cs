@@ -141,26 +141,13 @@ namespace Xamarin.Forms
     public static class DependencyService
     {
         static readonly object Gate = new object();
-        static readonly List<Type> Types = new List<Type>();
         static readonly Dictionary<Type, object> Instances = new Dictionary<Type, object>();
         static readonly Dictionary<Type, Type> Map = new Dictionary<Type, Type>();
-
-        public static void Register<T>() where T : class
-        {
-            lock (Gate)
-                Types.Add(typeof(T));
-        }
 
         public static void Register<T, TImpl>() where T : class where TImpl : class, T
         {
             lock (Gate)
                 Map[typeof(T)] = typeof(TImpl);
-        }
-
-        public static void RegisterSingleton<T>(T instance) where T : class
-        {
-            lock (Gate)
-                Instances[typeof(T)] = instance;
         }
 
         public static T Get<T>(DependencyFetchTarget fetchTarget = DependencyFetchTarget.GlobalInstance) where T : class
@@ -170,8 +157,6 @@ namespace Xamarin.Forms
                 if (fetchTarget == DependencyFetchTarget.GlobalInstance && Instances.TryGetValue(typeof(T), out var inst))
                     return (T)inst;
                 if (!Map.TryGetValue(typeof(T), out var impl))
-                    impl = Types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t));
-                if (impl == null)
                     return null;
                 var o = (T)Activator.CreateInstance(impl);
                 if (fetchTarget == DependencyFetchTarget.GlobalInstance)
