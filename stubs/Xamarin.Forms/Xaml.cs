@@ -62,7 +62,13 @@ namespace Xamarin.Forms.Xaml
                         }
                     }
                 }
-                if (!map.TryGetValue(callingType.FullName, out xaml))
+                // A XAML without x:Class is found by the file path its class names, as Xamarin's resource lookup does.
+                var path = callingType.GetCustomAttribute<XamlFilePathAttribute>()?.FilePath.Replace('\\', '.').Replace('/', '.');
+                var byPath = path == null ? null : asm.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("." + path, StringComparison.OrdinalIgnoreCase));
+                if (byPath != null)
+                    using (var r = new StreamReader(asm.GetManifestResourceStream(byPath)))
+                        xaml = r.ReadToEnd();
+                else if (!map.TryGetValue(callingType.FullName, out xaml))
                     throw new XamlParseException($"No embeddded XAML resource found for {callingType.FullName}");
             }
             return LoadFromXaml(view, xaml);

@@ -254,7 +254,7 @@ namespace CALRENIA.Views {
         }
         
         private void __InitComponentRuntime() {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, new StreamReader(typeof(SummaryOrder).Assembly.GetManifestResourceStream(typeof(SummaryOrder).Assembly.GetManifestResourceNames().First(n => n.EndsWith(".SummaryOrder.xaml")))).ReadToEnd());
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(SummaryOrder));
             RootContent = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ContentPage>(this, "RootContent");
             lblmore = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblmore");
             lblLess = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblLess");
