@@ -100,6 +100,7 @@ namespace TmsServer
                     dn.TruckLicense = s.TruckLicense;
                     dn.DriverName = s.DriverName;
                     dn.OrderNo ??= dn.OrderId;
+                    dn.ReferenceDoc ??= dn.DeliveryNo;
                     dn.ShipToAddress ??= dn.ShipToAddr;
                     foreach (var it in dn.DeliveryItems)
                     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace CALRENIA.Tests
 {
-    // Issue 13: J21 product detail, J34 accepting the shipment, J22 abnormality, J23 day off, J24 profile, J25 SDCR, J26 Q&A.
+    // Issue 13: J21 product detail, J34 accepting the shipment (J35 from the shipment list), J22 abnormality, J23 day off, J24 profile, J25 SDCR, J26 Q&A.
     public class HomeSideJobsTests
     {
         static string Common(string key) => TextResources.For("Common")[key];
@@ -21,10 +21,19 @@ namespace CALRENIA.Tests
         static string Home(string key) => TextResources.For("DriverHome")[key];
 
         // Prasit's SH24001 (ASSIGN): the delivery notes, Accept, the checklist ticked but `unticked` items.
-        static AppHarness CheckList(int unticked)
+        static AppHarness CheckList(int unticked, bool fromList = false)
         {
             var h = new AppHarness().Boot().Login("prasit");
-            h.Tap("OncilckDetailProduct");
+            if (fromList)
+            {
+                h.Tap("stackStatus");
+                h.WaitPage<Shipment>();
+                Assert.False(h.Visible("stkActive"));
+                Assert.Equal("SH24001", Assert.Single(h.Find<ListView>("tblQueueShipments").ItemsSource.Cast<ShipmentModel>()).ShipmentNo);
+                h.TapText(Common("ShipmentDetailButton"));
+            }
+            else
+                h.Tap("OncilckDetailProduct");
             h.WaitPage<DeliveryNote>();
             Assert.True(h.Visible("btnAccept"));
             h.Tap("btnAccept");
@@ -42,7 +51,7 @@ namespace CALRENIA.Tests
             using var h = new AppHarness().Boot().Login("anan");
             h.Tap("OncilckDetailProduct");
             h.WaitPage<DeliveryNote>();
-            foreach (var text in new[] { "Bangna Hardware", "45 Bangna-Trad Rd, Bangkok", "Rangsit Home Mart", "Nonthaburi Builder", "Saraburi Plant", "99 Mittraphap Rd, Kaeng Khoi, Saraburi" })
+            foreach (var text in new[] { "DN80021", "Bangna Hardware", "45 Bangna-Trad Rd, Bangkok", "Rangsit Home Mart", "Nonthaburi Builder", "Saraburi Plant", "99 Mittraphap Rd, Kaeng Khoi, Saraburi" })
                 Assert.Contains(text, h.Screen);
             Assert.Equal(3, FormsPlatform.Run(() => h.All<ListView>()[0].Cells.Count));
             Assert.DoesNotContain("Fine sand 25 kg", h.Screen);
@@ -68,6 +77,21 @@ namespace CALRENIA.Tests
             h.Tap("OncilckDetailProduct");
             h.WaitPage<DeliveryNote>();
             Assert.False(h.Visible("stkAcceptShipment"));
+        }
+
+        [Fact]
+        public void J35_ShipmentList_AcceptedFromTheList_ElseTheActiveShipment()
+        {
+            using (var h = CheckList(0, fromList: true))
+            {
+                h.Tap("btnConfirmYes");
+                h.WaitPage<DriverHome>();
+                Assert.Equal("ACCEPT", h.Read(st => st.Shipment("SH24001").ShipmentStatus));
+            }
+            using var anan = new AppHarness().Boot().Login("anan");
+            anan.Tap("stackStatus");
+            Assert.Equal("SH24002", anan.WaitPage<Shipment>().BindingContext is ShipmentViewModel vm ? vm.ActiveShipment.ShipmentNo : null);
+            Assert.True(anan.Visible("stkActive"));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace CALRENIA.Tests
 {
-    // Issue 11: J10-J15 at the origin, with prasit (SH24001 at SP01, dock D1, weighing W2412002 of 11850 kg in).
+    // Issue 11: J10-J15 at the origin, issue 17: J33 the load check, with prasit (SH24001 at SP01, dock D1, weighing W2412002 of 11850 kg in).
     public class OriginTests
     {
         const string No = "SH24001";
@@ -43,6 +43,18 @@ namespace CALRENIA.Tests
 
 
         static void Origin(AppHarness h) => h.Tap("OncilckShippingpoint");
+
+        // On LoadCheck: the scanner reads the order and the pallet, the driver types the quantity.
+        static void Pallet(AppHarness h, string order, string pallet, string qty)
+        {
+            foreach (var code in new[] { order, pallet })
+            {
+                if (!h.Visible("gridZXing"))
+                    h.TapText(Common("Scan"));
+                h.Do("scan " + code);
+            }
+            h.Type("txtQuantities", qty);
+        }
 
         [Fact]
         public void J10_WeighIn_ShowsTheTicket_RefreshKeepsIt_CompleteGivesWeightIn()
@@ -174,6 +186,46 @@ namespace CALRENIA.Tests
             Assert.Equal(("INTRANSIT", "INTRANSIT"), Status(h));
             Assert.True(h.Read(st => st.Shipment(No).DeliveryNotes.All(d => d.DeliveryStatus == "INTRANSIT") && st.Register(2).RegisterStatus == "COMPLETE"));
             Assert.True(h.Visible("DestinationColor"));
+        }
+
+        [Fact]
+        public void J33_TwoOrdersTwoPallets_SignedSummary_PalletsAndSignatureSaved()
+        {
+            using var h = Prasit("LOADING");
+            h.Tap("OncilckLoadCheck");
+            h.WaitPage<LoadCheck>();
+            Pallet(h, "OM2412011", "P-0001", "150");
+            h.Tap("btnNext");
+            Pallet(h, "SO2412012", "P-0002", "120");
+            h.Tap("btnComplete");
+            h.WaitPage<SummaryOrder>();
+            Assert.Equal(new[] { Common("LoadQty"), "270", Common("PalletNO"), "2" }, h.All<Label>().Take(4).Select(l => l.Text));
+            h.Shows("tap btnSave", Common("SaveNotSuccessfully"));
+            h.Tap("stackSig");
+            h.Do("sign");
+            h.Tap("btnSave");
+            h.Shows("tap btnSave", Common("SaveSuccessfully"));
+            h.WaitPage<DriverHome>();
+            Assert.Equal(new[] { ("OM2412011", "P-0001", 150), ("SO2412012", "P-0002", 120) }, h.Read(st => st.LoadedPallets.Select(p => (p.OrderId, p.PalletNo, p.LoadQty)).ToArray()));
+            Assert.True(h.Read(st => st.HasImages("PALLET-SIG", No)));
+        }
+
+        [Fact]
+        public void J33_UnknownOrder_MissingField_RepeatedPallet_AreRefused()
+        {
+            // Orders are checked against the shipment when its first order is not an OM order.
+            using var h = Prasit("LOADING", st => st.Shipment(No).DeliveryNotes.Reverse());
+            h.Tap("OncilckLoadCheck");
+            h.WaitPage<LoadCheck>();
+            h.TapText(Common("Scan"));
+            h.Shows("scan SO9999999", Common("NotFoundOrder"));
+            Assert.Equal("", h.Text("txtSaleOrderNO"));
+            h.Shows("tap btnNext", Common("Information"));
+            Pallet(h, "SO2412012", "P-0001", "100");
+            h.Tap("btnNext");
+            Pallet(h, "OM2412011", "P-0001", "50");
+            h.Shows("tap btnNext", Common("WarningPallet"));
+            Assert.Equal(new[] { "SO2412012" }, h.Page.BindingContext is LoadCheckViewModel vm ? vm.Pallets.Select(p => p.OrderId) : null);
         }
     }
 }

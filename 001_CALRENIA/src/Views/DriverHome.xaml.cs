@@ -402,6 +402,7 @@ namespace CALRENIA.Views
                     Checkin.IsVisible = true;
                     OncilckCheckin.IsEnabled = false;
                     OriginColor.IsVisible = true;
+                    OncilckLoadCheck.IsEnabled = true;
                     Destination.IsVisible = true;
                     OncilckShipTo.IsEnabled = false;
                     DetailProductColor.IsVisible = true;

@@ -8,6 +8,7 @@ namespace TMS.Dto
         public string ShippingCode { get; set; }
         //HEADER INFO
         public string DeliveryNo { get; set; }
+        public string ReferenceDoc { get; set; }
         public string OrderId { get; set; }
         public string OrderNo { get; set; }
         public string DueDate { get; set; }
@@ -56,6 +57,7 @@ namespace TMS.Dto
         public int Damage { get; set; }
         public int ItemHeight { get; set; }
         public bool IsExpanded { get; set; }
+        public string ArrowIconSource { get { return IsExpanded ? "ArrowUp.png" : "ArrowDown.png"; } }
         public string DeliveryStatus { get; set; }
         public string DeliveryStatusName { get; set; }
         public double ServiceRating { get; set; }

@@ -76,5 +76,17 @@ namespace CALRENIA.Views
             await Navigation.PushAsync(new PalletProduct(driverHomeVM.DeliveryStatus, driver.DriverName, driver.CitizenId, driverHomeVM.UserInfo.CheckShipmentStatus.ShippingCode, driver.TruckLicense));
             OncilckReturn.IsEnabled = true;
         }
+
+        private async void LoadCheck_Tapped(object sender, EventArgs e)
+        {
+            OncilckLoadCheck.IsEnabled = false;
+            await Navigation.PushAsync(new LoadCheck(driverHomeVM.UserInfo.ShipmentData));
+            OncilckLoadCheck.IsEnabled = true;
+        }
+
+        private async void JobStatus_Tapped(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Shipment(new ShipmentService().GetOnHand(Settings.DriverLicense), driverHomeVM.DeliveryStatus == "ASSIGNED" ? "ACCEPT" : ""));
+        }
     }
 }
