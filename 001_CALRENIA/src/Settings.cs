@@ -41,10 +41,11 @@ namespace CALRENIA
             set { AppSettings.AddOrUpdateValue(nameof(UserName), value); }
         }
 
+        // Kept in the phone's secure storage, not with the other settings.
         public static string Password
         {
-            get { return AppSettings.GetValueOrDefault(nameof(Password), string.Empty); }
-            set { AppSettings.AddOrUpdateValue(nameof(Password), value); }
+            get { return Xamarin.Essentials.SecureStorage.GetAsync(nameof(Password)).GetAwaiter().GetResult() ?? string.Empty; }
+            set { Xamarin.Essentials.SecureStorage.SetAsync(nameof(Password), value ?? string.Empty).GetAwaiter().GetResult(); }
         }
 
         public static string DriverLicense

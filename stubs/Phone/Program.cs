@@ -62,6 +62,7 @@ namespace Phone
             lock (notices)
                 notices.Clear();
             CrossSettings.FilePath = settingsFile;
+            SecureStorage.PhoneFilePath = settingsFile + ".secure";
             var api = new Uri(apiAddress.EndsWith("/") ? apiAddress : apiAddress + "/");
             Settings.BaseURL = api.AbsoluteUri;
             Settings.BaseWebEPOD = new Uri(api, "../epod/").AbsoluteUri;

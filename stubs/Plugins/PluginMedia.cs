@@ -1,5 +1,6 @@
 // Stands in for Xam.Plugin.Media: the phone's camera. A photo is the file the phone hands in (a blank placeholder
-// image unless told otherwise), stored as the app asked (Directory/Name) under the phone's picture folder.
+// image unless told otherwise), stored as the app asked (Directory/Name) under the phone's picture folder; without the
+// camera permission, taking one fails with MediaPermissionException.
 using System;
 using System.IO;
 using System.Threading;
@@ -94,6 +95,14 @@ namespace Plugin.Media.Abstractions
         }
     }
 
+    public class MediaPermissionException : Exception
+    {
+        public MediaPermissionException(params Plugin.Permissions.Abstractions.Permission[] permissions)
+            : base(string.Join(", ", permissions) + " permission(s) are required.")
+        {
+        }
+    }
+
     public interface IMedia
     {
         Task<bool> Initialize();
@@ -134,6 +143,8 @@ namespace Plugin.Media
             public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options, CancellationToken token = default(CancellationToken))
             {
                 token.ThrowIfCancellationRequested();
+                if (Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(Plugin.Permissions.Abstractions.Permission.Camera).Result != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
+                    return Task.FromException<MediaFile>(new MediaPermissionException(Plugin.Permissions.Abstractions.Permission.Camera));
                 if (PhoneCancels)
                     return Task.FromResult<MediaFile>(null);
                 var folder = System.IO.Path.Combine(PhonePictureFolder, options?.Directory ?? "");

@@ -1,8 +1,10 @@
 // Stands in for Xamarin.Essentials (1.4 surface: no PermissionStatus, no Map): network state, position and browser
-// as the phone reports them.
+// as the phone reports them, and secure storage (the phone's keystore: here a file of its own, apart from the settings).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 
 namespace Xamarin.Essentials
 {
@@ -103,6 +105,37 @@ namespace Xamarin.Essentials
 #pragma warning disable CS0618
             Xamarin.Forms.Device.OpenUri(PhoneOpenedAddress);
 #pragma warning restore CS0618
+            return Task.CompletedTask;
+        }
+    }
+
+    public static class SecureStorage
+    {
+        // Phone side: the file that holds the stored values (the Phone keeps it beside the settings file).
+        public static string PhoneFilePath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CALRENIA", "secure.json");
+
+        static readonly object Gate = new object();
+
+        static Dictionary<string, string> Load() =>
+            (File.Exists(PhoneFilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(PhoneFilePath)) : null) ?? new Dictionary<string, string>();
+
+        public static Task<string> GetAsync(string key)
+        {
+            lock (Gate)
+                return Task.FromResult(Load().TryGetValue(key, out var value) ? value : null);
+        }
+
+        public static Task SetAsync(string key, string value)
+        {
+            if (value == null)
+                throw new ArgumentNullException(nameof(value));
+            lock (Gate)
+            {
+                var values = Load();
+                values[key] = value;
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(PhoneFilePath)));
+                File.WriteAllText(PhoneFilePath, JsonConvert.SerializeObject(values));
+            }
             return Task.CompletedTask;
         }
     }

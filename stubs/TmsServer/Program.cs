@@ -3,7 +3,7 @@
 // seed.json beside the program; env TMS_APP_VERSION overrides the seeded app version). State lives in memory (Store.cs)
 // and every answer is computed from it. Routes chosen for the service classes missing from the first commit:
 //   POST Pallet/PalletItem (PalletViewModel -> bool), POST Safety/SaveTruckCheckList (SafetyCheckedModel -> bool),
-//   GET Safety/GetCheckList (-> List<SafetyModel>).
+//   GET Safety/GetCheckList (-> List<SafetyModel>). Authorize/GetUserInfo is a POST: the login's credentials come in its body.
 using System.Globalization;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
@@ -25,7 +25,7 @@ namespace TmsServer
         public string[] Tok(int n)
         {
             string s;
-            try { s = System.Text.Encoding.Latin1.GetString(Convert.FromBase64String(Rest)); } catch { s = ""; }
+            try { s = System.Text.Encoding.Latin1.GetString(Convert.FromBase64String(Uri.UnescapeDataString(Rest))); } catch { s = ""; }
             return Pad(s.Split('|'), n);
         }
         static string[] Pad(string[] a, int n) => Enumerable.Range(0, n).Select(i => i < a.Length ? a[i] : "").ToArray();
@@ -92,11 +92,11 @@ namespace TmsServer
 
             // Authorize / Admin
             Map("GET", "Authorize/GetAppVersion", c => st.AppVersion);
-            Map("GET", "Authorize/GetUserInfo", c =>
+            Map("POST", "Authorize/GetUserInfo", c =>
             {
-                var t = c.Tok(3);
-                var u = st.User(t[0]);
-                return u != null && u.Password == t[1] ? st.Login(u, t[2]) : new UserLoginModel { UserName = t[0] };
+                var b = c.B<UserLoginModel>();
+                var u = st.User(b.UserName);
+                return u != null && u.Password == b.Password ? st.Login(u, b.DeviceID) : new UserLoginModel { UserName = b.UserName };
             });
             Map("POST", "Authorize/UpdateUserInfo", c =>
             {

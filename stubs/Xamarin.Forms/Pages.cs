@@ -242,14 +242,13 @@ namespace Xamarin.Forms
 
         protected override bool OnBackButtonPressed()
         {
-            // A page that pops itself and returns false: on the phone its pop is still animating, so the back stays handled.
+            // A page that pops itself and returns false: as on the phone, this pop queues behind the page's own one.
             var depth = Stack.Count;
             if (CurrentPage != null && CurrentPage.SendBackButtonPressed())
                 return true;
             if (depth > 1)
             {
-                if (Stack.Count == depth)
-                    PopAsync();
+                PopAsync();
                 return true;
             }
             return false;

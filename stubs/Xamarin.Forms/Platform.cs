@@ -254,6 +254,8 @@ namespace Xamarin.Forms
         // A tap on a button, a check box, an entry (focus), a view with tap gestures (or inside one), or a list row.
         public static bool Tap(Element element) => Run(() =>
         {
+            if (element is VisualElement { InputTransparent: true })
+                return false;
             switch (element)
             {
                 case Button b:

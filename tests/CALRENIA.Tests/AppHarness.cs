@@ -193,6 +193,7 @@ namespace CALRENIA.Tests
             FormsPlatform.Reset();
             TmsHost.Stop(server);
             File.Delete(settingsFile);
+            File.Delete(settingsFile + ".secure");
         }
     }
 }

@@ -5,6 +5,7 @@ using CALRENIA.ViewModels;
 using CALRENIA.Views;
 using Phone;
 using TMS.Dto;
+using Xamarin.Forms;
 using Xunit;
 
 namespace CALRENIA.Tests
@@ -91,6 +92,16 @@ namespace CALRENIA.Tests
             }
             h.Tap("OncilckShippingpoint");
             h.WaitPage<ScanningPage>();
+        }
+
+        [Fact]
+        public void J8_QueuedAtAPointNoLongerListed_IsRefusedWithLocationErrTitle()
+        {
+            using var h = new AppHarness(s => s.Registers.Single(r => r.Id == 4).ShippingCode = "SP09").Boot().Login("somsak");
+            h.Do(NearSP01);
+            h.Shows("tap OncilckCheckin", T("DriverHome", "LocationErrTitle"));
+            Assert.Empty(FormsPlatform.UnhandledExceptions);
+            Assert.IsType<DriverHome>(h.Page);
         }
 
         [Fact]

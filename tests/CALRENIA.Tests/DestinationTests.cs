@@ -62,13 +62,17 @@ namespace CALRENIA.Tests
         }
 
         [Fact]
-        public void J17_ArrivalPhotos_AreStoredWithTheirPosition_AndTheDropIsUnloading()
+        public void J17_ArrivalPhotos_AreStoredWithTheirPosition_ADeletedOneLeftOut_AndTheDropIsUnloading()
         {
             using var h = At("anan", 13.668, 100.634, Drops("SH24002", "CHECKIN", "CHECKIN"));
             h.Tap("OncilckShipTo");
             h.WaitPage<TakePictureDestination>();
             h.Tap("frameImg");
             h.Tap("frameImg");
+            h.Tap("frameImg");
+            Assert.False(h.Visible("frameImg"));
+            h.TapText("X ");
+            h.Answer(T("Delete"));
             h.Shows("tap btnConfirm", T("TakePictureComplete"));
             BackHome(h);
             Assert.Equal(T("UNLOADPRODUCT"), h.Text("lblDestinationColor"));
@@ -97,6 +101,13 @@ namespace CALRENIA.Tests
         public void J18_Contactless_CompletesTheDrop()
         {
             using var h = At("wichai", 13.727, 100.78);
+            h.Tap("OncilckShipTo");
+            h.WaitPage<DeliveryConfirmGT>();
+            h.Do("back");
+            h.Tap("imgShipTo");
+            h.WaitFor(() => h.Popups.LastOrDefault() is SelectPointPopup, "the drops");
+            Assert.Contains("Pathum Thani Supply", h.Screen);
+            h.Do("back");
             h.Tap("OncilckShipTo");
             h.WaitPage<DeliveryConfirmGT>();
             Assert.Contains("Lat Krabang Construction", h.Screen);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using System.Web;
 using CALRENIA.ViewModels;
 using CALRENIA.Views;
 using CALRENIA.Views.Popups;
@@ -185,15 +186,36 @@ namespace CALRENIA.Tests
         [Fact]
         public void J25_J26_SdcrAndQaBoard_OpenTheirAddresses()
         {
-            using var h = new AppHarness().Boot().Login("prasit");
-            var id = Convert.ToBase64String(Encoding.ASCII.GetBytes("1100100000037|1234"));
+            // The id's base64 has a '+', which a query string must carry escaped.
+            using var h = new AppHarness(st => st.User("prasit").Password = "~1234").Boot().Login("prasit", "~1234");
+            var id = Convert.ToBase64String(Encoding.ASCII.GetBytes("1100100000037|~1234"));
             var web = new Uri(new Uri(h.Api), "../epod/").AbsoluteUri;
             h.Tap("OncilckSDCR");
-            Assert.Equal(web + "SDCR/Index?id=" + id, Handset.Browser);
+            Assert.StartsWith(web + "SDCR/Index?id=", Handset.Browser);
+            Assert.Equal(id, HttpUtility.ParseQueryString(new Uri(Handset.Browser).Query)["id"]);
             h.Do("back");
             FormsPlatform.Tap(h.All<Image>().First(i => i.Source.ToString() == "File: ChatBot.png"));
             h.WaitPage<ChatBot>();
-            Assert.Equal(web + "QABoard/Index?id=" + id, h.Find<WebView>("webView").Source.ToString());
+            var chat = h.Find<WebView>("webView").Source.ToString();
+            Assert.StartsWith(web + "QABoard/Index?id=", chat);
+            Assert.Equal(id, HttpUtility.ParseQueryString(new Uri(chat).Query)["id"]);
+        }
+
+        [Fact]
+        public void Back_ClosesOnlyTheShownPage()
+        {
+            using var h = new AppHarness().Boot().Login("prasit");
+            h.Tap("stackStatus");
+            h.WaitPage<Shipment>();
+            h.TapText(Common("ShipmentDetailButton"));
+            h.WaitPage<DeliveryNote>();
+            h.Tap("btnAccept");
+            h.WaitPage<TruckCheckList>();
+            foreach (var page in new[] { typeof(DeliveryNote), typeof(Shipment), typeof(DriverHome) })
+            {
+                h.Do("back");
+                Assert.IsType(page, h.Page);
+            }
         }
     }
 }

@@ -4,6 +4,8 @@ using System.Linq;
 using CALRENIA.ViewModels;
 using CALRENIA.Views;
 using Phone;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
 using TmsServer;
 using TMS.Dto;
 using Xamarin.Forms;
@@ -100,7 +102,7 @@ namespace CALRENIA.Tests
         }
 
         [Fact]
-        public void J11_DockAndLoadingPhoto_TheShipmentsDockPreselected_PickedDockAndPhotoStored()
+        public void J11_DockAndLoadingPhoto_TheShipmentsDockPreselected_NoPhotoWithoutTheCamera_PickedDockAndPhotoStored()
         {
             // Dock ids are database ids, not positions in the list.
             using var h = Prasit("WEIGHTIN", st => st.Docks.ForEach(d => d.DockId += 40));
@@ -111,6 +113,13 @@ namespace CALRENIA.Tests
             Assert.Equal(0, docks.SelectedIndex);
             h.Shows("tap btnConfirm", Common("Warning"), Common("PictureError"));
             h.Do("pick pckSelectDock D3");
+            lock (CrossPermissions.PhoneAnswers)
+                CrossPermissions.PhoneAnswers[Permission.Camera] = PermissionStatus.Denied;
+            h.Tap("frameImg");
+            Assert.Empty(FormsPlatform.UnhandledExceptions);
+            Assert.True(h.Visible("frameImg"));
+            lock (CrossPermissions.PhoneAnswers)
+                CrossPermissions.PhoneAnswers.Clear();
             h.Tap("frameImg");
             Assert.False(h.Visible("frameImg"));
             h.Shows("tap btnConfirm", Common("TakePictureComplete"));
@@ -211,13 +220,17 @@ namespace CALRENIA.Tests
         }
 
         [Fact]
-        public void J33_UnknownOrder_MissingField_RepeatedPallet_AreRefused()
+        public void J33_UnknownOrder_MissingOrBadField_RepeatedPallet_AreRefused()
         {
             // Orders are checked against the shipment when its first order is not an OM order.
             using var h = Prasit("LOADING", st => st.Shipment(No).DeliveryNotes.Reverse());
             h.Tap("OncilckLoadCheck");
             h.WaitPage<LoadCheck>();
             h.TapText(Common("Scan"));
+            h.Do("scan SO2412012");
+            h.Type("txtSaleOrderNO", "");
+            if (!h.Visible("gridZXing"))
+                h.TapText(Common("Scan"));
             h.Shows("scan SO9999999", Common("NotFoundOrder"));
             Assert.Equal("", h.Text("txtSaleOrderNO"));
             h.Shows("tap btnNext", Common("Information"));
@@ -225,6 +238,16 @@ namespace CALRENIA.Tests
             h.Tap("btnNext");
             Pallet(h, "OM2412011", "P-0001", "50");
             h.Shows("tap btnNext", Common("WarningPallet"));
+            h.Type("txtPalletNo", "P-0002");
+            h.Type("txtQuantities", "");
+            h.Shows("tap btnNext", Common("Information"));
+            h.Type("txtQuantities", "5x");
+            h.Shows("tap btnNext", Common("Information"));
+            h.Type("txtSaleOrderNO", "SO9999999");
+            h.Type("txtQuantities", "5");
+            h.Shows("tap btnComplete", Common("NotFoundOrder"));
+            Assert.Empty(FormsPlatform.UnhandledExceptions);
+            Assert.IsType<LoadCheck>(h.Page);
             Assert.Equal(new[] { "SO2412012" }, h.Page.BindingContext is LoadCheckViewModel vm ? vm.Pallets.Select(p => p.OrderId) : null);
         }
     }

@@ -93,7 +93,7 @@ namespace CALRENIA.Tests
         }
 
         [Fact]
-        public void J31_NoSignature_OrABlankOne_GivesWarningReturn()
+        public void J31_NoSignature_ABlankOne_OrNoQuantity_GiveWarningReturn_BackLeavesOnlyThisPage()
         {
             using var h = new AppHarness(s => Registered(s, Boonmee, "PALLET", "W2412011", 12600)).Boot().Login("boonmee");
             Open(h, "OncilckPallet", "OncilckProductPallet");
@@ -104,8 +104,14 @@ namespace CALRENIA.Tests
             h.Shows("tap btnComplete", T("WarningReturn"));
             Sign(h, false);
             h.Shows("tap btnComplete", T("WarningReturn"));
+            h.Type("txtTypePalletQTY1", ".");
+            Sign(h);
+            h.Shows("tap btnComplete", T("WarningReturn"));
+            Assert.Empty(FormsPlatform.UnhandledExceptions);
             Assert.IsType<ReturnPallet>(h.Page);
             Assert.Equal(("PALLET", null), (Server(h, Boonmee).Status, Server(h, Boonmee).Returned));
+            h.Do("back");
+            Assert.IsType<ReturnPalletProduct>(h.Page);
         }
 
         [Fact]
@@ -130,7 +136,7 @@ namespace CALRENIA.Tests
         }
 
         [Fact]
-        public void J30_ARepeatedSku_GivesWarningProduct_AndIsNotAdded()
+        public void J30_ARepeatedSku_OrABadQuantity_IsWarnedOf_AndNotAdded()
         {
             using var h = new AppHarness(s => Registered(s, Kittisak, "RETURN", "W2412012", 15420)).Boot().Login("kittisak");
             Open(h, "OncilckProduct", "OncilckProductPallet");
@@ -142,6 +148,10 @@ namespace CALRENIA.Tests
             h.Type("txtSkuNumber", "SKU-A");
             h.Type("txtProductQTY", "1");
             h.Shows("tap btnNext", T("WarningProduct"));
+            h.Type("txtSkuNumber", "SKU-B");
+            h.Type("txtProductQTY", "2x");
+            h.Shows("tap btnNext", T("WarningReturn"));
+            Assert.Empty(FormsPlatform.UnhandledExceptions);
             var rows = FormsPlatform.Run(() => h.Find<ListView>("stackSumProduct").ItemsSource.Cast<ReturnItemModel>().ToList());
             Assert.Equal(4, Assert.Single(rows).Quantity);
         }

@@ -2,6 +2,7 @@ using System.Linq;
 using CALRENIA.ViewModels;
 using CALRENIA.Views;
 using Phone;
+using Plugin.Settings;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xunit;
@@ -67,9 +68,10 @@ namespace CALRENIA.Tests
         }
 
         [Fact]
-        public void J2_RememberedAccount_LogsInByItself()
+        public void J2_RememberedAccount_LogsInByItself_ItsPasswordKeptOutOfTheSettings()
         {
             using var h = new AppHarness().Boot().Login("prasit");
+            Assert.Equal("", CrossSettings.Current.GetValueOrDefault("Password", ""));
             h.Restart();
             h.WaitPage<DriverHome>();
             Assert.Equal("prasit", Settings.UserName);

@@ -19,7 +19,7 @@ namespace CALRENIA.Services
             {
                 var jsonAdd = new StringContent(JsonConvert.SerializeObject(Pallet), Encoding.UTF8, "application/json");
 
-                var response = client.PostAsync("Pallet/PalletItem", jsonAdd).Result;
+                var response = await client.PostAsync("Pallet/PalletItem", jsonAdd);
                 if (response.IsSuccessStatusCode)
                 {
                     result = JsonConvert.DeserializeObject<bool>(await response.Content.ReadAsStringAsync());

@@ -190,7 +190,7 @@ namespace CALRENIA.Services
             }
             catch (Exception ex)
             {
-                var text = ex.Message;
+                result = ex.Message;
             }
 
             return result;

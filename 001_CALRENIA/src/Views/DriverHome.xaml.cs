@@ -52,7 +52,7 @@ namespace CALRENIA.Views
             }
             #endregion
 
-            var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
+            using var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
             {
                 Directory = "MELROREN",
                 Name = "picture.jpg",
@@ -68,7 +68,7 @@ namespace CALRENIA.Views
             if (file == null)
                 return;
 
-            var stream = file.GetStream();
+            using var stream = file.GetStream();
 
             var fileStream = stream as System.IO.FileStream;
 

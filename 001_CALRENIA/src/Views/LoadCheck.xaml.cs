@@ -100,6 +100,8 @@ namespace CALRENIA.Views
                         {
                             txtSaleOrderNO.Text = result.Text;
                             bool isTrue = true;
+                            OldMatCode = "";
+                            MaterialCode = "";
                             foreach (var item in deliveryNotes)
                             {
                                 foreach (var it in item.DeliveryItems)
@@ -164,7 +166,7 @@ namespace CALRENIA.Views
         private async void btnNext_Clicked(object sender, EventArgs e)
         {
             btnNext.IsEnabled = false;
-            if(palletMs.Count() > 0)
+            if(palletMs.Count() > 0 && !string.IsNullOrEmpty(txtPalletNo.Text) && !string.IsNullOrEmpty(txtSaleOrderNO.Text) && int.TryParse(txtQuantities.Text, out _))
             {
                 bool IsCheckPallet = false;
                 for (int i = 0; i < loadCheckVM.Pallets.Count(); i++)
@@ -185,10 +187,10 @@ namespace CALRENIA.Views
 
                 if(IsCheckPallet)
                 {
-                    addPalletList();
+                    await addPalletList();
                 }
             }
-            else if (string.IsNullOrEmpty(txtPalletNo.Text)  || string.IsNullOrEmpty(txtSaleOrderNO.Text) || string.IsNullOrEmpty(txtQuantities.Text))
+            else if (string.IsNullOrEmpty(txtPalletNo.Text)  || string.IsNullOrEmpty(txtSaleOrderNO.Text) || !int.TryParse(txtQuantities.Text, out _))
             {
                 await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["Information"], "ALERT"), true);
                 await Task.Delay(2000);
@@ -196,12 +198,12 @@ namespace CALRENIA.Views
             }
             else
             {
-                addPalletList();
+                await addPalletList();
             }
             btnNext.IsEnabled = true;
         }
 
-        private async void addPalletList()
+        private async Task<bool> addPalletList()
         {
 
             bool isTrue = true;
@@ -231,6 +233,8 @@ namespace CALRENIA.Views
             }
             else
             {
+                OldMatCode = "";
+                MaterialCode = "";
                 for (int i = 0; i < deliveryNotes.Count; i++)
                 {
                     for (int j = 0; j < deliveryNotes[i].DeliveryItems.Count; j++)
@@ -284,6 +288,7 @@ namespace CALRENIA.Views
                     this.scanView.IsAnalyzing = true;
                 }
             }
+            return isTrue;
         }
 
         private async void btnComplete_Clicked(object sender, EventArgs e)
@@ -297,7 +302,7 @@ namespace CALRENIA.Views
 
                     await this.Navigation.PushAsync(new SummaryOrder(data, shippingCODE,deliveryNotes));
                 }
-                else if (!string.IsNullOrEmpty(txtPalletNo.Text) && !string.IsNullOrEmpty(txtSaleOrderNO.Text) && !string.IsNullOrEmpty(txtQuantities.Text))
+                else if (!string.IsNullOrEmpty(txtPalletNo.Text) && !string.IsNullOrEmpty(txtSaleOrderNO.Text) && int.TryParse(txtQuantities.Text, out _))
                 {
                     if(palletMs.Count() > 0)
                     {
@@ -319,9 +324,8 @@ namespace CALRENIA.Views
                             }
                         }
 
-                        if (IsCheckPallet)
+                        if (IsCheckPallet && await addPalletList())
                         {
-                            addPalletList();
                             var data = loadCheckVM.Pallets as List<PalletModel>;
 
                             await this.Navigation.PushAsync(new SummaryOrder(data, shippingCODE, deliveryNotes));
@@ -336,7 +340,7 @@ namespace CALRENIA.Views
                     await PopupNavigation.Instance.PopAsync(true);
                 }
             }
-            else if (string.IsNullOrEmpty(txtPalletNo.Text) || string.IsNullOrEmpty(txtSaleOrderNO.Text) || string.IsNullOrEmpty(txtQuantities.Text))
+            else if (string.IsNullOrEmpty(txtPalletNo.Text) || string.IsNullOrEmpty(txtSaleOrderNO.Text) || !int.TryParse(txtQuantities.Text, out _))
             {
                 await PopupNavigation.Instance.PushAsync(new ConfirmPopup(loadCheckVM.Resources["Warning"], loadCheckVM.Resources["Information"], "ALERT"), true);
                 await Task.Delay(2000);
@@ -344,7 +348,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                addPalletList();
+                await addPalletList();
                 if (palletMs.Count > 0)
                 {
                     var data = loadCheckVM.Pallets as List<PalletModel>;

@@ -63,6 +63,8 @@ namespace CALRENIA.Views
                     // Permission was granted, now check if storage is initialized!
                     await CrossMedia.Current.Initialize();
                 }
+                if (cameraStatus != PermissionStatus.Granted)
+                    return;
             }
 
 
@@ -191,7 +193,7 @@ namespace CALRENIA.Views
                 shipment.DockingNo = dockingTemp;
                 shipment.ImageList = picStore.ImageList;
 
-                bool result = shipmentSvc.UpdateLoadingShipment(shipment).Result;
+                bool result = await shipmentSvc.UpdateLoadingShipment(shipment);
                 await PopupNavigation.Instance.PopAsync(true);
                 if (result)
                 {
@@ -222,7 +224,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         private async void updateSelectDock(object sender, EventArgs e)

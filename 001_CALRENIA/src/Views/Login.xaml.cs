@@ -87,6 +87,7 @@ namespace CALRENIA.Views
         async void btnLogin_Clicked(object sender, EventArgs e)
         {
             var current = Connectivity.NetworkAccess;
+            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
             Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
 
             if (Connectivity.ConnectionProfiles.Contains(ConnectionProfile.WiFi) || current == NetworkAccess.Internet)

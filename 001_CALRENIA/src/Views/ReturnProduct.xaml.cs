@@ -108,10 +108,10 @@ namespace CALRENIA.Views
 
             if (productResults.Returns.Count == 0)
             {
-                if (string.IsNullOrEmpty(txtProductNubmer.Text) == false && string.IsNullOrEmpty(txtSkuNumber.Text) == false && string.IsNullOrEmpty(txtProductQTY.Text) == false && sigStore.ImageList.Count > 0)
+                if (string.IsNullOrEmpty(txtProductNubmer.Text) == false && string.IsNullOrEmpty(txtSkuNumber.Text) == false && int.TryParse(txtProductQTY.Text, out _) && sigStore.ImageList.Count > 0)
                 {
-                    addReturnProductList();
-                    if (services.InsertReturn(productResults).Result == true)
+                    await addReturnProductList();
+                    if (await services.InsertReturn(productResults) == true)
                     {
                         await PopupNavigation.Instance.PushAsync
                                                            (new ConfirmPopup(ReturnProductVM.Resources["Complete"]
@@ -143,12 +143,12 @@ namespace CALRENIA.Views
             }
             else if(productResults.Returns.Count > 0 && sigStore.ImageList.Count > 0)
             {
-                if (string.IsNullOrEmpty(txtProductNubmer.Text) == false && string.IsNullOrEmpty(txtSkuNumber.Text) == false && string.IsNullOrEmpty(txtProductQTY.Text) == false)
+                if (string.IsNullOrEmpty(txtProductNubmer.Text) == false && string.IsNullOrEmpty(txtSkuNumber.Text) == false && int.TryParse(txtProductQTY.Text, out _))
                 { 
-                    addReturnProductList();
+                    await addReturnProductList();
                 }
 
-                if (services.InsertReturn(productResults).Result == true)
+                if (await services.InsertReturn(productResults) == true)
                 {
                     await PopupNavigation.Instance.PushAsync
                                                    (new ConfirmPopup(ReturnProductVM.Resources["Complete"]
@@ -187,7 +187,7 @@ namespace CALRENIA.Views
 
             if (String.IsNullOrEmpty(txtProductNubmer.Text) == true
                 || String.IsNullOrEmpty(txtSkuNumber.Text) == true
-                || String.IsNullOrEmpty(txtProductQTY.Text) == true)
+                || int.TryParse(txtProductQTY.Text, out _) == false)
             {
                 await PopupNavigation.Instance.PushAsync
                                                (new ConfirmPopup(ReturnProductVM.Resources["Warning"]
@@ -198,7 +198,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                addReturnProductList();
+                await addReturnProductList();
 
                 listTitleProduct.IsVisible = true;
                 stackProducts.IsVisible = true;
@@ -216,7 +216,7 @@ namespace CALRENIA.Views
             btnNext.IsEnabled = true;
         }
 
-        private async void addReturnProductList()
+        private async Task addReturnProductList()
         {
             products = new ReturnItemModel();
 
@@ -272,7 +272,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         private async void SignatrueReturnProduct_Tapped(object sender, EventArgs e)

@@ -49,7 +49,7 @@ namespace CALRENIA.Views
             {
                 await PopupNavigation.Instance.PushAsync(new WaitingIndicator());
 
-                if (IShipmentSVC.UpdateWhightInStatus(Weight).Result == true)
+                if (await IShipmentSVC.UpdateWhightInStatus(Weight) == true)
                 {
                     await IShipmentSVC.UpdateStatus(ShipmentNo, "WEIGHTIN", DeliveryNotes,"","","");
 
@@ -76,7 +76,7 @@ namespace CALRENIA.Views
             {
                 await PopupNavigation.Instance.PushAsync(new WaitingIndicator());
 
-                if (IShipmentSVC.UpdateWhightOutStatus(Weight).Result == true)
+                if (await IShipmentSVC.UpdateWhightOutStatus(Weight) == true)
                 {
                     await IShipmentSVC.UpdateStatus(ShipmentNo, "INTRANSIT", DeliveryNotes,"","","");
 

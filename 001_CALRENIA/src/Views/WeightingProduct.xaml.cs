@@ -108,6 +108,14 @@ namespace CALRENIA.Views
                     Application.Current.MainPage = new NavigationPage(new DriverHome());
                     await PopupNavigation.Instance.PopAsync();
                 }
+                else
+                {
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["RegisterError"], "ALERT"));
+
+                    await Task.Delay(2000);
+
+                    await PopupNavigation.Instance.PopAsync();
+                }
             }
             else if (weight.RegisterStatus == "UNLOADING" && weight.RegisterType == "RETURN")
             {
@@ -118,6 +126,14 @@ namespace CALRENIA.Views
                     await Task.Delay(2000);
 
                     Application.Current.MainPage = new NavigationPage(new DriverHome());
+                    await PopupNavigation.Instance.PopAsync();
+                }
+                else
+                {
+                    await PopupNavigation.Instance.PushAsync(new ConfirmPopup(WeightVM.Resources["Warning"], WeightVM.Resources["RegisterError"], "ALERT"));
+
+                    await Task.Delay(2000);
+
                     await PopupNavigation.Instance.PopAsync();
                 }
             }
@@ -238,12 +254,13 @@ namespace CALRENIA.Views
                     ImageBytes = br.ReadBytes((int)stream.Length);
                 }
 
+                var photo = file;
                 image = new Image
                 {
                     Source = ImageSource.FromStream(() =>
                     {
-                        Stream imageStream = file.GetStream();
-                        file.Dispose();
+                        Stream imageStream = photo.GetStream();
+                        photo.Dispose();
                         return imageStream;
                     }),
                     HeightRequest = 160,

@@ -60,7 +60,7 @@ namespace CALRENIA.Views
                     }
                     else
                     {
-                        await DisplayAlert("  ", "ลงทะเบียนสำเร็จ", "ปิด");
+                        await DisplayAlert("  ", "ลงทะเบียนไม่สำเร็จ", "ปิด");
                         Application.Current.MainPage = new NavigationPage(new DriverHome() );
                     }
                 }
@@ -117,6 +117,7 @@ namespace CALRENIA.Views
                             if (action)
                             {
                                 absoluteLayout.Children.Remove(stackLayoutImg);
+                                chkStore.CheckinImage = null;
                             }
                         };
 
@@ -155,7 +156,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync();
-            return base.OnBackButtonPressed();
+            return true;
         }
 
     }

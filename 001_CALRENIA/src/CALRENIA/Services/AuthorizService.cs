@@ -36,8 +36,8 @@ namespace CALRENIA.Services
             UserLoginModel user = new UserLoginModel();
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-            string encodePass = encodeUri(UserName + "|" + Password);
-            using (HttpResponseMessage response = client.GetAsync("Authorize/GetUserInfo/" + encodePass, HttpCompletionOption.ResponseHeadersRead).Result)
+            var credentials = new StringContent(JsonConvert.SerializeObject(new UserLoginModel { UserName = UserName, Password = Password }), Encoding.UTF8, "application/json");
+            using (HttpResponseMessage response = client.PostAsync("Authorize/GetUserInfo", credentials).Result)
             {
                   if (response.IsSuccessStatusCode)
                   {
@@ -52,8 +52,8 @@ namespace CALRENIA.Services
             UserLoginModel user = new UserLoginModel();
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-            string encodePass = encodeUri(UserName + "|" + Password+"|"+ deviceId);
-            var response = client.GetAsync("Authorize/GetUserInfo/" + encodePass).Result;
+            var credentials = new StringContent(JsonConvert.SerializeObject(new UserLoginModel { UserName = UserName, Password = Password, DeviceID = deviceId }), Encoding.UTF8, "application/json");
+            var response = client.PostAsync("Authorize/GetUserInfo", credentials).Result;
 
             if (response.IsSuccessStatusCode)
             {

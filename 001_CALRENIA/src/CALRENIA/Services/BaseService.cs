@@ -22,13 +22,13 @@ namespace CALRENIA.Services
         {
             byte[] byteArr = System.Text.Encoding.GetEncoding("iso-8859-1")
                                 .GetBytes(plainText);
-            return Convert.ToBase64String(byteArr);
+            return Uri.EscapeDataString(Convert.ToBase64String(byteArr));
         }
 
         protected string[] decodeUri(string id)
         {
             System.Text.Encoding encode = System.Text.Encoding.GetEncoding("iso-8859-1");
-            byte[] temp = Convert.FromBase64String(id);
+            byte[] temp = Convert.FromBase64String(Uri.UnescapeDataString(id));
             string s = encode.GetString(temp);
 
             uriParams = s.Split('|');

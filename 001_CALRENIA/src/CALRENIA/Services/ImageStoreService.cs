@@ -28,7 +28,7 @@ namespace CALRENIA.Services
             }
             catch (Exception ex)
             {
-                var message = ex.Message;
+                result = ex.Message;
             }
             return result;
         }
@@ -51,7 +51,7 @@ namespace CALRENIA.Services
             }
             catch (Exception ex)
             {
-                var message = ex.Message;
+                result = ex.Message;
             }
             return result;
         }
@@ -62,7 +62,7 @@ namespace CALRENIA.Services
             try
             {
                 var data = new StringContent(JsonConvert.SerializeObject(ImageStore), Encoding.UTF8, "application/json");
-                var response = client.PostAsync("ImageStore/CheckOutOrigin", data).Result;
+                var response = await client.PostAsync("ImageStore/CheckOutOrigin", data);
                 if (response.IsSuccessStatusCode)
                 {
                     var result = await response.Content.ReadAsStringAsync();

@@ -38,11 +38,11 @@ namespace CALRENIA.Views
            
             await imgStoreSvc.ConfirmDestination(docStore);
             docStore.IsActive = true;
-            confirmComplete();
+            await confirmComplete();
             btnConfirmDoc.IsEnabled = true;
         }
 
-        private async void confirmComplete()
+        private async Task confirmComplete()
         {
            
             IShipmentService shipmentSvc = new ShipmentService();
@@ -86,7 +86,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
     }
 }

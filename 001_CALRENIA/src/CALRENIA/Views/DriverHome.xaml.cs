@@ -53,7 +53,7 @@ namespace CALRENIA.Views
         public static string encodeUri(string plainText)
         {
             var plainTextBytes = Encoding.GetEncoding("iso-8859-1").GetBytes(plainText);
-            return Convert.ToBase64String(plainTextBytes);
+            return Uri.EscapeDataString(Convert.ToBase64String(plainTextBytes));
         }
 
         private async void SDCR_Tapped(object sender, EventArgs e)

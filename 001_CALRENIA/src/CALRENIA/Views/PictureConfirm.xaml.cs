@@ -53,7 +53,7 @@ namespace CALRENIA.Views
                 dto.TruckLicense = truckLicense;
                 dto.TruckRegisterId = registerId;
 
-                if (Svc.UpdateLoadShipment(dto).Result)
+                if (await Svc.UpdateLoadShipment(dto))
                 {
                     await PopupNavigation.Instance.PushAsync(new Popups.ConfirmPopup(pictureConfirmVM.Resources["Complete"], pictureConfirmVM.Resources["SaveSuccessfully"], "ALERT"));
                     await Task.Delay(2000);
@@ -82,7 +82,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         async void TakePicture_Tapped(object sender, EventArgs e)

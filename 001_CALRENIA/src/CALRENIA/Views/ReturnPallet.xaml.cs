@@ -62,35 +62,35 @@ namespace CALRENIA.Views
             selectTypePallet4.Title = ReturnPalletVM.SelectedTypePalletUnit3.Key;
 
 
-            if (selectTypePallet1.Title != null && txtTypePalletQTY1.Text != null && txtTypePalletQTY1.Text != "")
+            if (selectTypePallet1.Title != null && double.TryParse(txtTypePalletQTY1.Text, out double quantity1))
             {
                 PalletItemModel item1 = new PalletItemModel();
                 item1.PalletType = selectTypePallet1.Title;
-                item1.Quantity = Convert.ToDouble(txtTypePalletQTY1.Text);
+                item1.Quantity = quantity1;
                 dto.Pallets.Add(item1);
             }
 
-            if (selectTypePallet2.Title != null && txtTypePalletQTY2.Text != null && txtTypePalletQTY2.Text != "")
+            if (selectTypePallet2.Title != null && double.TryParse(txtTypePalletQTY2.Text, out double quantity2))
             {
                 PalletItemModel item2 = new PalletItemModel();
                 item2.PalletType = selectTypePallet2.Title;
-                item2.Quantity = Convert.ToDouble(txtTypePalletQTY2.Text);
+                item2.Quantity = quantity2;
                 dto.Pallets.Add(item2);
             }
 
-            if (selectTypePallet3.Title != null && txtTypePalletQTY3.Text != null && txtTypePalletQTY3.Text != "")
+            if (selectTypePallet3.Title != null && double.TryParse(txtTypePalletQTY3.Text, out double quantity3))
             {
                 PalletItemModel item3 = new PalletItemModel();
                 item3.PalletType = selectTypePallet3.Title;
-                item3.Quantity = Convert.ToDouble(txtTypePalletQTY3.Text);
+                item3.Quantity = quantity3;
                 dto.Pallets.Add(item3);
             }
 
-            if (selectTypePallet4.Title != null && txtTypePalletQTY4.Text != null && txtTypePalletQTY4.Text != "")
+            if (selectTypePallet4.Title != null && double.TryParse(txtTypePalletQTY4.Text, out double quantity4))
             {
                 PalletItemModel item4 = new PalletItemModel();
                 item4.PalletType = selectTypePallet4.Title;
-                item4.Quantity = Convert.ToDouble(txtTypePalletQTY4.Text);
+                item4.Quantity = quantity4;
                 dto.Pallets.Add(item4);
             }
 
@@ -98,7 +98,7 @@ namespace CALRENIA.Views
             {
                 if (sigStore.ImageList.Count > 0)
                 {
-                    if (Svc.InsertPallet(dto).Result)
+                    if (await Svc.InsertPallet(dto))
                     {
                         await PopupNavigation.Instance.PushAsync(new Popups.ConfirmPopup(ReturnPalletVM.Resources["Complete"], ReturnPalletVM.Resources["PalletComplete"], "ALERT"));
                         await Task.Delay(2000);
@@ -164,7 +164,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         private async void SignatrueReturnPallet_Tapped(object sender, EventArgs e)

@@ -25,6 +25,7 @@ namespace CALRENIA.Views
             
             shipmentVM = new ShipmentViewModel(MShipments);
 
+            MessagingCenter.Unsubscribe<App>(Application.Current, "OnRefreshShipment");
             MessagingCenter.Subscribe<App>(Application.Current, "OnRefreshShipment", (sender) =>
             {
                 GetOnHandAsync();
@@ -69,7 +70,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             this.Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         protected override void OnSizeAllocated(double width, double height)

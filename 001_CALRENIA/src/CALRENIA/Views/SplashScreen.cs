@@ -104,7 +104,8 @@ namespace CALRENIA.Views
             }
             catch (Exception ex)
             {
-                await DisplayAlert("", ex.Message, "");
+                await DisplayAlert("", ex.Message, "OK");
+                Application.Current.MainPage = new Login(true);
             }
         }
     }

@@ -85,7 +85,7 @@ namespace CALRENIA.Views
 					LocationStatus = results[Permission.Location];
 				}
 
-				if (CameraStatus == PermissionStatus.Granted || StorageStatus == PermissionStatus.Granted || LocationStatus == PermissionStatus.Granted)
+				if (CameraStatus == PermissionStatus.Granted && StorageStatus == PermissionStatus.Granted && LocationStatus == PermissionStatus.Granted)
 				{
 					CrossMedia.Current.Initialize();
 
@@ -156,7 +156,7 @@ namespace CALRENIA.Views
 						TextColor = (Color)Application.Current.Resources["SecondaryColor"],
 						FontAttributes = FontAttributes.Bold,
 						BackgroundColor = Color.Transparent,
-						InputTransparent = true,
+						InputTransparent = false,
 						BindingContext = new { absoluteLayout, stackLayoutImg, imageItem}
 					};
 					btnDelete.Clicked += async (s, EventArgs) =>
@@ -200,7 +200,7 @@ namespace CALRENIA.Views
 		protected override bool OnBackButtonPressed()
 		{
 			Navigation.PopAsync(true);
-			return base.OnBackButtonPressed();
+			return true;
 		}
 	}
 }

@@ -86,7 +86,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync();
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         async void stckPictureCheckFrontCar_Tapped(System.Object sender, System.EventArgs e)

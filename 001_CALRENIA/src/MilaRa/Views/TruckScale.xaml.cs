@@ -51,13 +51,17 @@ namespace CALRENIA.Views
             truckScale.ShipmentNo = shipmentNO;
 
             var resource = shimentSvc.TruckScale(truckScale);
-            if (resource.Result)
+            if (await resource)
             {
                 var deliveryUpdate = shimentSvc.UpdateStatus(shipmentNO, "INTRANSIT", deliveryNotes, "", "", "");
-                if (deliveryUpdate.Result == "")
+                if (await deliveryUpdate == "")
                 {
                     await DisplayAlert("บันทึกข้อมูลสำเร็จ ", " ", "ปิด");
                     Application.Current.MainPage = new NavigationPage(new DriverHome());
+                }
+                else
+                {
+                    await DisplayAlert("ไม่สามารถบันทึกได้", " ", "ปิด");
                 }
             }
             else
@@ -92,7 +96,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
     }
 

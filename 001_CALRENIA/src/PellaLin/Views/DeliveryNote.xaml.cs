@@ -45,7 +45,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         private void btnBack_Clicked(object sender, EventArgs e)

@@ -54,8 +54,7 @@ namespace CALRENIA.Views
                 }
                 else
                 {
-                    var stream = new System.IO.MemoryStream(driverHomeVM.UserInfo.Picture);
-                    imgProfile.Source = ImageSource.FromStream(() => { return stream; });
+                    imgProfile.Source = ImageSource.FromStream(() => { return new System.IO.MemoryStream(driverHomeVM.UserInfo.Picture); });
                 }
             }
             else
@@ -125,7 +124,7 @@ namespace CALRENIA.Views
                 //Check location
                 if (location != null)
                 {
-                    if (GetDistanceInKM(location.Latitude, location.Longitude, shippingPoint.Latitude, shippingPoint.Longitude) > Settings.CheckInDistance)
+                    if (shippingPoint == null || GetDistanceInKM(location.Latitude, location.Longitude, shippingPoint.Latitude, shippingPoint.Longitude) > Settings.CheckInDistance)
                     {
                         await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["LocationErrTitle"], "ALERT"));
                         await Task.Delay(2000);
@@ -301,7 +300,7 @@ namespace CALRENIA.Views
             var shipNo = driverHomeVM.UserInfo.ShipmentData.ShipmentNo;
             var shipTo = driverHomeVM.UserInfo.ShipmentData.ShipTo;
 
-            shipData = driverHomeVM.UserInfo.ShipmentData;
+            shipData = Newtonsoft.Json.JsonConvert.DeserializeObject<ShipmentModel>(Newtonsoft.Json.JsonConvert.SerializeObject(driverHomeVM.UserInfo.ShipmentData));
             if (shipData.ShipmentNo == driverHomeVM.JobNumber)
             {
                 //Check loading completed !!

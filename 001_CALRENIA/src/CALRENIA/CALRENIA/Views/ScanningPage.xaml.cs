@@ -174,7 +174,7 @@ namespace CALRENIA.Views
             shipment.TruckLicense = TruckLicenses;
 
             IShipmentService shipmentService = new ShipmentService();
-            bool result = shipmentService.UpdateLoadShipment(shipment).Result;
+            bool result = await shipmentService.UpdateLoadShipment(shipment);
             if (result)
             {
                 await PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(ScanningPageVM.Resources["Complete"], ScanningPageVM.Resources["SaveSuccessfully"], "ALERT"));
@@ -197,7 +197,7 @@ namespace CALRENIA.Views
             shipment.TruckLicense = TruckLicenses;
 
             IShipmentService shipmentService = new ShipmentService();
-            bool result = shipmentService.UpdateInvoiceShipment(shipment).Result;
+            bool result = await shipmentService.UpdateInvoiceShipment(shipment);
             if (result)
             {
                 await PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(ScanningPageVM.Resources["Complete"], ScanningPageVM.Resources["SaveSuccessfully"], "ALERT"));

@@ -31,7 +31,7 @@ namespace CALRENIA.Views.Popups
             ImageDataModel itemsChecker = new ImageDataModel();
             try
             {
-                var imagestream = await sigPad.GetImageStreamAsync(SignaturePad.Forms.SignatureImageFormat.Png);
+                using var imagestream = await sigPad.GetImageStreamAsync(SignaturePad.Forms.SignatureImageFormat.Png);
                 byte[] imageByte = new byte[0];
                 byte[] buffer = new byte[16 * 1024];
                 using (MemoryStream ms = new MemoryStream())

@@ -164,7 +164,10 @@ namespace CALRENIA.Views
                 return;
             }
             var memoryStream = new System.IO.MemoryStream();
-            file.GetStream().CopyTo(memoryStream);
+            using (var stream = file.GetStream())
+            {
+                stream.CopyTo(memoryStream);
+            }
             saveCheckList.CheckedPictures.Add(new ImageDataModel { SafetyId = frame.AutomationId, ImageType = "SAFETY", FileName = System.IO.Path.GetFileName(file.Path), ContentType = System.IO.Path.GetExtension(file.Path), FileSize = memoryStream.Length, ImageBytes = memoryStream.ToArray() });
             ((StackLayout)frame.Parent).Children.Add(new Image { Source = ImageSource.FromStream(() => file.GetStream()), HeightRequest = 60, WidthRequest = 60 });
         }

@@ -63,7 +63,7 @@ namespace CALRENIA.Views
             IShipmentService Service = new ShipmentService();
             ShipmentModel model = ShippingPointVM.UserInfo.ShipmentData;
             model.TruckLicense = TruckLicenses;
-            if (Service.UpdateLoadShipment(model).Result)
+            if (await Service.UpdateLoadShipment(model))
             {
                 await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Complete"], ShippingPointVM.Resources["SaveSuccessfully"], "ALERT"));
                 await Task.Delay(2000);
@@ -155,7 +155,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync();
-            return base.OnBackButtonPressed();
+            return true;
         }
         private async void Docking_Tapped(object sender, EventArgs e)
         {
@@ -187,6 +187,9 @@ namespace CALRENIA.Views
             }
             catch
             {
+                await PopupNavigation.Instance.PushAsync(new ConfirmPopup(ShippingPointVM.Resources["Warning"], ShippingPointVM.Resources["NotYetQueue"], "ALERT"));
+                await Task.Delay(2000);
+                await PopupNavigation.Instance.PopAsync();
             }
             this.OncilckDocking.IsEnabled = true;
         }

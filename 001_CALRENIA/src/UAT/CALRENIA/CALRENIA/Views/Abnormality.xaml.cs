@@ -113,7 +113,7 @@ namespace CALRENIA.Views
 
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new WaitingIndicator(), true);
 
-                if (abnormalSvc.CreateCase(abnormal).Result == true)
+                if (await abnormalSvc.CreateCase(abnormal) == true)
                 {
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Views.Popups.ConfirmPopup(abnormalityVM.Resources["Complete"], abnormalityVM.Resources["SaveSuccessful"], "ALERT"), true);
@@ -147,7 +147,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
 

@@ -24,7 +24,7 @@ namespace CALRENIA.Views
 
         public static string encodeUri(string plainText)
         {
-            var encodedText = Convert.ToBase64String(System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(plainText));
+            var encodedText = Uri.EscapeDataString(Convert.ToBase64String(System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(plainText)));
             return encodedText;
         }
 

@@ -106,7 +106,7 @@ namespace CALRENIA.Views {
             if (InsertPallet.ImageStores.ImageList.Count() > 0)
             {
                 await PopupNavigation.Instance.PushAsync(new WaitingIndicator(), true);
-                if (palletSvc.PalletItem(InsertPallet).Result)
+                if (await palletSvc.PalletItem(InsertPallet))
                 {
                     await PopupNavigation.Instance.PopAsync(true);
                     await PopupNavigation.Instance.PushAsync(new ConfirmPopup(SummaryOrderVM.Resources["Complete"], SummaryOrderVM.Resources["SaveSuccessfully"], "ALERT"), true);

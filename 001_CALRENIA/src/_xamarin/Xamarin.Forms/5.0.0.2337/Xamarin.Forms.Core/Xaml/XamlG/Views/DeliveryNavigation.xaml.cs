@@ -24,7 +24,7 @@ namespace CALRENIA.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         protected override void OnAppearing()
@@ -42,6 +42,7 @@ namespace CALRENIA.Views
                 Label = deliveryNavigationVM.CheckPoint.LocationName,
             };
             map.Clicked += Pin_Clicked;
+            MainMap.Pins.Clear();
             MainMap.Pins.Add(map);
 
         }
