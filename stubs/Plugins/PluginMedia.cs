@@ -6,6 +6,8 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Plugin.Media.Abstractions;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
 
 namespace Plugin.Media.Abstractions
 {
@@ -97,7 +99,7 @@ namespace Plugin.Media.Abstractions
 
     public class MediaPermissionException : Exception
     {
-        public MediaPermissionException(params Plugin.Permissions.Abstractions.Permission[] permissions)
+        public MediaPermissionException(params Permission[] permissions)
             : base(string.Join(", ", permissions) + " permission(s) are required.")
         {
         }
@@ -143,8 +145,8 @@ namespace Plugin.Media
             public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options, CancellationToken token = default(CancellationToken))
             {
                 token.ThrowIfCancellationRequested();
-                if (Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(Plugin.Permissions.Abstractions.Permission.Camera).Result != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
-                    return Task.FromException<MediaFile>(new MediaPermissionException(Plugin.Permissions.Abstractions.Permission.Camera));
+                if (CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera).Result != PermissionStatus.Granted)
+                    return Task.FromException<MediaFile>(new MediaPermissionException(Permission.Camera));
                 if (PhoneCancels)
                     return Task.FromResult<MediaFile>(null);
                 var folder = System.IO.Path.Combine(PhonePictureFolder, options?.Directory ?? "");

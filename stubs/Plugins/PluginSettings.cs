@@ -27,10 +27,9 @@ namespace Plugin.Settings
 
         class FileSettings : ISettings
         {
-            static Dictionary<string, string> Load()
-            {
-                return (File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : null) ?? new Dictionary<string, string>();
-            }
+            static Dictionary<string, string> Load() => ValuesFile.Load(FilePath);
+
+            static void Save(Dictionary<string, string> values) => ValuesFile.Save(FilePath, values);
 
             public T GetValueOrDefault<T>(string key, T defaultValue = default(T))
             {
@@ -66,12 +65,21 @@ namespace Plugin.Settings
                         Save(values);
                 }
             }
+        }
+    }
 
-            static void Save(Dictionary<string, string> values)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
-                File.WriteAllText(FilePath, JsonConvert.SerializeObject(values, Formatting.Indented));
-            }
+    // A JSON file of string values, read whole and written whole (the settings, and Xamarin.Essentials' SecureStorage).
+    static class ValuesFile
+    {
+        internal static Dictionary<string, string> Load(string path)
+        {
+            return (File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path)) : null) ?? new Dictionary<string, string>();
+        }
+
+        internal static void Save(string path, Dictionary<string, string> values)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+            File.WriteAllText(path, JsonConvert.SerializeObject(values, Formatting.Indented));
         }
     }
 }

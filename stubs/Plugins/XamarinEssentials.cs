@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 
 namespace Xamarin.Essentials
 {
@@ -116,13 +115,10 @@ namespace Xamarin.Essentials
 
         static readonly object Gate = new object();
 
-        static Dictionary<string, string> Load() =>
-            (File.Exists(PhoneFilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(PhoneFilePath)) : null) ?? new Dictionary<string, string>();
-
         public static Task<string> GetAsync(string key)
         {
             lock (Gate)
-                return Task.FromResult(Load().TryGetValue(key, out var value) ? value : null);
+                return Task.FromResult(Plugin.Settings.ValuesFile.Load(PhoneFilePath).TryGetValue(key, out var value) ? value : null);
         }
 
         public static Task SetAsync(string key, string value)
@@ -131,10 +127,9 @@ namespace Xamarin.Essentials
                 throw new ArgumentNullException(nameof(value));
             lock (Gate)
             {
-                var values = Load();
+                var values = Plugin.Settings.ValuesFile.Load(PhoneFilePath);
                 values[key] = value;
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(PhoneFilePath)));
-                File.WriteAllText(PhoneFilePath, JsonConvert.SerializeObject(values));
+                Plugin.Settings.ValuesFile.Save(PhoneFilePath, values);
             }
             return Task.CompletedTask;
         }
