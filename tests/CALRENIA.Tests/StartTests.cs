@@ -40,7 +40,7 @@ namespace CALRENIA.Tests
             Assert.IsType<Login>(h.Page);
             h.Do("network off");
             h.Tap("btnLogin");
-            Assert.IsType<DRIVEL.Views.Popups.WarningInternet>(Assert.Single(h.Popups));
+            Assert.IsType<CALRENIA.Views.Popups.WarningInternet>(Assert.Single(h.Popups));
         }
 
         [Fact]

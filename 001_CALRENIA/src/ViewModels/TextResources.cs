@@ -6,7 +6,7 @@ using System.Resources;
 
 namespace CALRENIA.ViewModels
 {
-    // The texts of one page in the language of Settings.Language, read from the .resx files of Project/Resources:
+    // The texts of one page in the language of Settings.Language, read from the .resx files of Resources:
     // <Page>EN/<Page>TH (the page's own texts, as the designers there show) first, then CommonEN/CommonTH.
     // Keys ignore case ("OK" and "Ok" are one key, as .resx requires); a key without text gives "".
     public class TextResources : INotifyPropertyChanged

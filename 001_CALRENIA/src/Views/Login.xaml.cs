@@ -132,7 +132,7 @@ namespace CALRENIA.Views
             }
             else
             {
-                await PopupNavigation.Instance.PushAsync(new DRIVEL.Views.Popups.WarningInternet(), true);
+                await PopupNavigation.Instance.PushAsync(new WarningInternet(), true);
             }
         }
 

@@ -9,13 +9,13 @@ namespace CALRENIA.Resources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class DriverDayOffTH {
+    internal class CheckInTH {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
 
-        internal DriverDayOffTH() {
+        internal CheckInTH() {
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
-namespace DRIVEL.Views.Popups
+namespace CALRENIA.Views.Popups
 {
     public class WarningInternet : PopupPage
     {

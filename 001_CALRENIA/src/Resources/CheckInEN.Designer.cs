@@ -9,13 +9,13 @@ namespace CALRENIA.Resources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class DriverDayOffEN {
+    internal class CheckInEN {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
 
-        internal DriverDayOffEN() {
+        internal CheckInEN() {
         }
 
         /// <summary>
