@@ -1,4 +1,4 @@
-// Namespaces the first commit imports without using any of their types: C# refuses a using of an empty namespace.
+// Namespaces the app imports without using any of their types: C# refuses a using of an empty namespace.
 namespace CALRENIA.Helpers { internal static class NamespaceHolder { } }
 namespace CALRENIA.DTO { internal static class NamespaceHolder { } }
 namespace CALRENIA.Util { internal static class NamespaceHolder { } }

@@ -24,8 +24,7 @@ namespace CALRENIA.Views
 
         public static string encodeUri(string plainText)
         {
-            var encodedText = Uri.EscapeDataString(Convert.ToBase64String(System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(plainText)));
-            return encodedText;
+            return Uri.EscapeDataString(Convert.ToBase64String(System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(plainText)));
         }
 
         private void webView_Navigated(object sender, WebNavigatedEventArgs e)

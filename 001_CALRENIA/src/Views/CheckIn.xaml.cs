@@ -146,8 +146,7 @@ namespace CALRENIA.Views
             double a = Math.Sin(latDistance / 2) * Math.Sin(latDistance / 2) +
                 Math.Sin(lonDistance / 2) * Math.Sin(lonDistance / 2) * Math.Cos(lat1) * Math.Cos(lat2);
             double c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
-            double result = R * c;
-            return result; //KM
+            return R * c; //KM
 
         }
 

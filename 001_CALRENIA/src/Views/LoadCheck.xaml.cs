@@ -298,7 +298,7 @@ namespace CALRENIA.Views
             {
                 if (string.IsNullOrEmpty(txtPalletNo.Text) && string.IsNullOrEmpty(txtSaleOrderNO.Text) && string.IsNullOrEmpty(txtQuantities.Text))
                 {
-                    var data = loadCheckVM.Pallets as List<PalletModel>;
+                    var data = loadCheckVM.Pallets;
 
                     await this.Navigation.PushAsync(new SummaryOrder(data, shippingCODE,deliveryNotes));
                 }
@@ -326,7 +326,7 @@ namespace CALRENIA.Views
 
                         if (IsCheckPallet && await addPalletList())
                         {
-                            var data = loadCheckVM.Pallets as List<PalletModel>;
+                            var data = loadCheckVM.Pallets;
 
                             await this.Navigation.PushAsync(new SummaryOrder(data, shippingCODE, deliveryNotes));
                         }
@@ -351,7 +351,7 @@ namespace CALRENIA.Views
                 await addPalletList();
                 if (palletMs.Count > 0)
                 {
-                    var data = loadCheckVM.Pallets as List<PalletModel>;
+                    var data = loadCheckVM.Pallets;
 
                     await this.Navigation.PushAsync(new SummaryOrder(data,shippingCODE, deliveryNotes));
                 }

@@ -103,8 +103,6 @@ namespace CALRENIA.Views
 						return;
 					}
 
-					var resizeImage = file;
-
 					var udid = Xamarin.Forms.DependencyService.Get<CALRENIA.UWP.Interfaces.IDeviceInfoService>().GetIdentifier();
 					var gps = Xamarin.Forms.DependencyService.Get<CALRENIA.UWP.Interfaces.IGPS>().getXY();
 					var capturetime = DateTime.Now;
@@ -122,8 +120,8 @@ namespace CALRENIA.Views
 					AbsoluteLayout.SetLayoutBounds(stackLayoutImg, new Rectangle(0, 0, 90, 90));
 					var imageItem = new ImageDataModel
 					{
-						ImgURI = resizeImage.Path,
-						ImageType = "DES", FileName = System.IO.Path.GetFileName(resizeImage.Path), ImageBytes = System.IO.File.ReadAllBytes(resizeImage.Path),
+						ImgURI = file.Path,
+						ImageType = "DES", FileName = System.IO.Path.GetFileName(file.Path), ImageBytes = System.IO.File.ReadAllBytes(file.Path),
 						Gps = gps.Latitude.ToString() + "," + gps.Longitude.ToString(),
 						Address = address,
 						CaptureTime = capturetime.ToString("dd/MM/yyyy HH:mm:ss"),

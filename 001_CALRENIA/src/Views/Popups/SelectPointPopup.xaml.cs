@@ -51,7 +51,7 @@ namespace CALRENIA.Views.Popups
 
         void btnCancel_Clicked(object sender, EventArgs e)
         {
-            // Nothing picked: tile 3 no longer waits for a point (it subscribes again on its next tap).
+            // Nothing picked: the ship-to tile no longer waits for a point (it subscribes again on its next tap).
             MessagingCenter.Unsubscribe<SelectPointPopup, ShipmentModel>(Application.Current, "SelectedPoint");
             PopupNavigation.Instance.PopAsync();
         }
