@@ -104,14 +104,14 @@ namespace CALRENIA.Services
 
         public List<MstShippingPointModel> GetShippingPoint()
         {
-            List<MstShippingPointModel> shipments = new List<MstShippingPointModel>();
+            List<MstShippingPointModel> shippingPoints = new List<MstShippingPointModel>();
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.BearerToken);
                 HttpResponseMessage response = client.GetAsync("Register/GetShippingPoint").Result;
                 if (response.IsSuccessStatusCode)
                 {
-                    shipments = JsonConvert.DeserializeObject<List<MstShippingPointModel>>(response.Content.ReadAsStringAsync().Result);
+                    shippingPoints = JsonConvert.DeserializeObject<List<MstShippingPointModel>>(response.Content.ReadAsStringAsync().Result);
                 }
             }
             catch (Exception ex)
@@ -119,7 +119,7 @@ namespace CALRENIA.Services
                 Console.WriteLine(ex.Message);
             }
 
-            return shipments;
+            return shippingPoints;
         }
 
         public RegisterViewModel ReturnMobileCheckIn(WeightingModel WhightIn)

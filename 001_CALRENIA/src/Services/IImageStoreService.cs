@@ -7,7 +7,7 @@ namespace CALRENIA.Services
     {
         Task<string> ConfirmDestination(ImageStoreModel ImageStore);
         Task<bool> CheckOutOrigin(ImageStoreModel ImageStore);
-        Task<bool> CheckIn(RegisterModel ImageStore);
+        Task<bool> CheckIn(RegisterModel Register);
         bool GetIMGLoading(string ShippingCode, string ShipmentNo);
     }
 }

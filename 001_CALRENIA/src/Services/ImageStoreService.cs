@@ -78,12 +78,12 @@ namespace CALRENIA.Services
             return resultValue;
         }
 
-        public async Task<bool> CheckIn(RegisterModel ImageStore)
+        public async Task<bool> CheckIn(RegisterModel Register)
         {
             var resultValue = false;
             try
             {
-                var data = new StringContent(JsonConvert.SerializeObject(ImageStore), Encoding.UTF8, "application/json");
+                var data = new StringContent(JsonConvert.SerializeObject(Register), Encoding.UTF8, "application/json");
                 var response = client.PostAsync("ImageStore/CheckIn", data).Result;
                 if (response.IsSuccessStatusCode)
                 {

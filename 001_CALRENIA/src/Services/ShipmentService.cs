@@ -25,11 +25,11 @@ namespace CALRENIA.Services
 
             try
             {
-                using (var task = client.GetAsync("Shipment/GetShipmentByDriver/" + encoded, HttpCompletionOption.ResponseHeadersRead).Result)
+                using (var response = client.GetAsync("Shipment/GetShipmentByDriver/" + encoded, HttpCompletionOption.ResponseHeadersRead).Result)
                 {
-                    if (task.IsSuccessStatusCode)
+                    if (response.IsSuccessStatusCode)
                     {
-                        Shipments = JsonConvert.DeserializeObject<IEnumerable<ShipmentModel>>((task.Content.ReadAsStringAsync().Result));
+                        Shipments = JsonConvert.DeserializeObject<IEnumerable<ShipmentModel>>((response.Content.ReadAsStringAsync().Result));
                     }
                 }
             }
@@ -149,11 +149,11 @@ namespace CALRENIA.Services
             {
                 string encoded = encodeUri(DriverCode);
 
-                using (var task = client.GetAsync("Shipment/GetShipmentByDriver/" + encoded, HttpCompletionOption.ResponseHeadersRead).Result)
+                using (var response = client.GetAsync("Shipment/GetShipmentByDriver/" + encoded, HttpCompletionOption.ResponseHeadersRead).Result)
                 {
-                    if (task.IsSuccessStatusCode)
+                    if (response.IsSuccessStatusCode)
                     {
-                        var result = JsonConvert.DeserializeObject<List<ShipmentModel>>((task.Content.ReadAsStringAsync().Result));
+                        var result = JsonConvert.DeserializeObject<List<ShipmentModel>>((response.Content.ReadAsStringAsync().Result));
                         if (result.Count > 0)
                         {
                             getShipment = result[0];
@@ -234,11 +234,11 @@ namespace CALRENIA.Services
 
                 var jsonAdd = new StringContent(JsonConvert.SerializeObject(model), Encoding.UTF8, "application/json");
 
-                var task = client.PostAsync("Shipment/GetWeightingNo",jsonAdd).Result;
+                var response = client.PostAsync("Shipment/GetWeightingNo",jsonAdd).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<WeightingModel>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<WeightingModel>((response.Content.ReadAsStringAsync().Result));
                     
                 }
             }
@@ -265,11 +265,11 @@ namespace CALRENIA.Services
 
                 var jsonAdd = new StringContent(JsonConvert.SerializeObject(model), Encoding.UTF8, "application/json");
 
-                var task = client.PostAsync("Shipment/GetWeightingNoReturn", jsonAdd).Result;
+                var response = client.PostAsync("Shipment/GetWeightingNoReturn", jsonAdd).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<WeightingModel>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<WeightingModel>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }
@@ -314,11 +314,11 @@ namespace CALRENIA.Services
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.BearerToken);
 
-                var task = client.GetAsync("Shipment/GetWeightingNoOut/" + ShippingCode + "/" + ScaleNo).Result;
+                var response = client.GetAsync("Shipment/GetWeightingNoOut/" + ShippingCode + "/" + ScaleNo).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<WeightingModel>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<WeightingModel>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }
@@ -430,11 +430,11 @@ namespace CALRENIA.Services
             {
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.BearerToken);
-                var task = client.GetAsync("Shipment/LoadShipment/" + ShipmentNo + "/" + ShipToCode +  "/" + Type + "/" + ShippingCode).Result;
+                var response = client.GetAsync("Shipment/LoadShipment/" + ShipmentNo + "/" + ShipToCode +  "/" + Type + "/" + ShippingCode).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<ShipmentModel>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<ShipmentModel>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }
@@ -453,11 +453,11 @@ namespace CALRENIA.Services
             {
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.BearerToken);
-                var task = client.GetAsync("Shipment/LoadProductDetail/" + ShipmentNo).Result;
+                var response = client.GetAsync("Shipment/LoadProductDetail/" + ShipmentNo).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<ShipmentModel>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<ShipmentModel>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }
@@ -476,11 +476,11 @@ namespace CALRENIA.Services
             {
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.BearerToken);
-                var task = client.GetAsync("Docking/SearchManageQueue/" + ShippingCode).Result;
+                var response = client.GetAsync("Docking/SearchManageQueue/" + ShippingCode).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<IEnumerable<ManageQueueModel>>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<IEnumerable<ManageQueueModel>>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }
@@ -499,11 +499,11 @@ namespace CALRENIA.Services
             {
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.BearerToken);
-                var task = client.GetAsync("Master/GetCarrierByKey/" + CarrierCode).Result;
+                var response = client.GetAsync("Master/GetCarrierByKey/" + CarrierCode).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<List<MstCarrierModel>>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<List<MstCarrierModel>>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }
@@ -522,11 +522,11 @@ namespace CALRENIA.Services
             {
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.BearerToken);
-                var task = client.GetAsync("Master/GetLatLongOrigin/" + ShippingCode).Result;
+                var response = client.GetAsync("Master/GetLatLongOrigin/" + ShippingCode).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<MstShippingPointModel>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<MstShippingPointModel>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }
@@ -596,11 +596,11 @@ namespace CALRENIA.Services
 
                 var jsonAdd = new StringContent(JsonConvert.SerializeObject(Shipment), Encoding.UTF8, "application/json");
 
-                var task = client.PostAsync("Shipment/CheckCheckInDocking", jsonAdd).Result;
+                var response = client.PostAsync("Shipment/CheckCheckInDocking", jsonAdd).Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<string>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<string>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }
@@ -641,11 +641,11 @@ namespace CALRENIA.Services
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.BearerToken);
 
-                var task = client.GetAsync("Master/GetAllDocking").Result;
+                var response = client.GetAsync("Master/GetAllDocking").Result;
 
-                if (task.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<List<MstDockingModel>>((task.Content.ReadAsStringAsync().Result));
+                    result = JsonConvert.DeserializeObject<List<MstDockingModel>>((response.Content.ReadAsStringAsync().Result));
 
                 }
             }

@@ -15,7 +15,7 @@ namespace CALRENIA.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConfirmCheckin : ContentPage
     {
-        private ConfirmCheckinViewModel loadingVM;
+        private ConfirmCheckinViewModel confirmCheckinVM;
         Button btnDelete;
 
         #region property
@@ -30,22 +30,22 @@ namespace CALRENIA.Views
 
             imgStoreSvc = new ImageStoreService();
 
-            loadingVM = new ConfirmCheckinViewModel();
-            loadingVM.ShippingPoint = shippingPointM;
-            BindingContext = loadingVM;
+            confirmCheckinVM = new ConfirmCheckinViewModel();
+            confirmCheckinVM.ShippingPoint = shippingPointM;
+            BindingContext = confirmCheckinVM;
         }
 
         private async void btnConfirm_Clicked(object sender, EventArgs e)
         {
             var model = new RegisterViewModel();
-            var image = "";
-            var y_loc = 0.0;
+            var scaleNo = "";
+            var weight = 0.0;
             ICheckInService registerService = new CheckInService();
 
             if (chkStore != null)
             {
-                model = registerService.MobileCheckIn(loadingVM.UserInfo.DriverInfo.CitizenId, loadingVM.ShippingPoint.ShippingCode
-                                                     , "REGISTER", image,  y_loc);
+                model = registerService.MobileCheckIn(confirmCheckinVM.UserInfo.DriverInfo.CitizenId, confirmCheckinVM.ShippingPoint.ShippingCode
+                                                     , "REGISTER", scaleNo,  weight);
 
                 if (model != null)
                 {

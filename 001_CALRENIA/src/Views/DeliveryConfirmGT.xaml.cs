@@ -19,12 +19,12 @@ namespace CALRENIA.Views
         private ImageStoreModel docStore;
         private Image image;
         DeliveryConfirmGTViewModel deliveryConfirmGTVM;
-        public DeliveryConfirmGT(ShipmentModel MShipments, string Typer)
+        public DeliveryConfirmGT(ShipmentModel MShipments, string OrderType)
         {
             InitializeComponent();
             docStore = new ImageStoreModel();
             imgStoreSvc = new ImageStoreService();
-            deliveryConfirmGTVM = new DeliveryConfirmGTViewModel(MShipments, Typer);
+            deliveryConfirmGTVM = new DeliveryConfirmGTViewModel(MShipments, OrderType);
             BindingContext = deliveryConfirmGTVM;
 
         }

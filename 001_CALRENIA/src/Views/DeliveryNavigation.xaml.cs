@@ -36,14 +36,14 @@ namespace CALRENIA.Views
             MainMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Xamarin.Forms.Maps.Position(deliveryNavigationVM.CheckPoint.CheckinLatitude, deliveryNavigationVM.CheckPoint.CheckinLongitude), Distance.FromKilometers(5)));
 
 
-            var map = new Pin
+            var pin = new Pin
             {
                 Position = new Xamarin.Forms.Maps.Position(deliveryNavigationVM.CheckPoint.CheckinLatitude, deliveryNavigationVM.CheckPoint.CheckinLongitude),
                 Label = deliveryNavigationVM.CheckPoint.LocationName,
             };
-            map.Clicked += Pin_Clicked;
+            pin.Clicked += Pin_Clicked;
             MainMap.Pins.Clear();
-            MainMap.Pins.Add(map);
+            MainMap.Pins.Add(pin);
 
         }
 

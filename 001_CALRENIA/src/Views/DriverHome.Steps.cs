@@ -160,15 +160,15 @@ namespace CALRENIA.Views
 
         async void Shippingpoint_Tapped(object sender, EventArgs e)
         {
-            /// RTC-24 Disable Button
+            /// Disable Button
             OncilckShippingpoint.IsEnabled = false;
 
             int id = driverHomeVM.UserInfo.RegisterInfo.Id;
             
             CheckInService service = new CheckInService();
 
-            //// RTC-9 เช็ครูปว่ายืนยันแล้วหรือยัง
-            if (!((ICheckInService)service).GetIMGCheckin(id))
+            //// เช็ครูปว่ายืนยันแล้วหรือยัง
+            if (!service.GetIMGCheckin(id))
             {
                 await PopupNavigation.Instance.PushAsync(new ConfirmPopup(driverHomeVM.Resources[""], driverHomeVM.Resources["PleaseTakePicture"], "ALERT"));
                 await Task.Delay(2000);
@@ -194,7 +194,7 @@ namespace CALRENIA.Views
                 string shippingCode = driverHomeVM.UserInfo.ShipmentData.ShippingCode;
                 string driverName = driverHomeVM.UserInfo.DriverInfo.DriverName;
                 string jobSatus = driverHomeVM.DeliveryStatus;
-                string tariffCode = driverHomeVM.TruckLicense;
+                string truckLicense = driverHomeVM.TruckLicense;
                 string dockingNo = driverHomeVM.UserInfo.ShipmentData.DockingNo;
                 List<DeliveryNoteModel> dnList = driverHomeVM.UserInfo.ShipmentData.DeliveryNotes;
                 #endregion
@@ -205,22 +205,22 @@ namespace CALRENIA.Views
                     #region CheckUploadPictureLoading
 
                     //Check Picture Loading has or not.
-                    if (!((IImageStoreService)new ImageStoreService()).GetIMGLoading(shippingCode, shipmentNo))
+                    if (!new ImageStoreService().GetIMGLoading(shippingCode, shipmentNo))
                     {
 
-                        await Navigation.PushAsync(new PictureConfirm(id, tariffCode));
+                        await Navigation.PushAsync(new PictureConfirm(id, truckLicense));
                     }
 
                     else
                     {
-                        await Navigation.PushAsync(new ScanningPage(shipmentNo, sclaleNo, shippingCode, dnList, driverName, jobSatus, tariffCode, dockingNo));
+                        await Navigation.PushAsync(new ScanningPage(shipmentNo, sclaleNo, shippingCode, dnList, driverName, jobSatus, truckLicense, dockingNo));
                     }                    
 
                     #endregion
                 }
                 else
                 {
-                    await Navigation.PushAsync(new ScanningPage(shipmentNo, sclaleNo, shippingCode, dnList, driverName, jobSatus, tariffCode, dockingNo));
+                    await Navigation.PushAsync(new ScanningPage(shipmentNo, sclaleNo, shippingCode, dnList, driverName, jobSatus, truckLicense, dockingNo));
 
                 }
 
@@ -471,14 +471,13 @@ namespace CALRENIA.Views
             }
 
             #region Picture Loading
-            //RTC-10
             if (driverHomeVM.DeliveryStatus == "LOADING" || driverHomeVM.DeliveryStatus == "LOADED")
             {
 
                 if (driverHomeVM.DeliveryStatus == "LOADED")
                 {
                     //Check Picture Loading has or not.
-                    if (((IImageStoreService)new ImageStoreService()).GetIMGLoading(driverHomeVM.UserInfo.ShipmentData.ShippingCode, driverHomeVM.UserInfo.ShipmentData.ShipmentNo))
+                    if (new ImageStoreService().GetIMGLoading(driverHomeVM.UserInfo.ShipmentData.ShippingCode, driverHomeVM.UserInfo.ShipmentData.ShipmentNo))
                     {
                         OriginColor.IsVisible = true;
                     }
@@ -495,7 +494,6 @@ namespace CALRENIA.Views
                 }
 
             }
-            //RTC-11
             else if (driverHomeVM.DeliveryStatus == "WEIGHTIN")
             {
                 OriginColor.IsVisible = false;
@@ -508,10 +506,10 @@ namespace CALRENIA.Views
         {
             string userName = driverHomeVM.UserInfo.UserName;
             string password = driverHomeVM.UserInfo.Password;
-            string tariffCode = driverHomeVM.UserInfo.DriverInfo.TruckLicense;
+            string truckLicense = driverHomeVM.UserInfo.DriverInfo.TruckLicense;
             string driverCode = driverHomeVM.UserInfo.DriverInfo.DriverCode;
 
-            await Navigation.PushAsync(new Abnormality(userName, password, tariffCode, driverCode));
+            await Navigation.PushAsync(new Abnormality(userName, password, truckLicense, driverCode));
 
 
         }
@@ -526,10 +524,10 @@ namespace CALRENIA.Views
             lat1 = DegreeToRadian(lat1);
             lat2 = DegreeToRadian(lat2);
 
-            double val1 = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Sin(dLon / 2) * Math.Sin(dLon / 2) * Math.Cos(lat1) * Math.Cos(lat2);
-            double val2 = 2 * Math.Atan2(Math.Sqrt(val1), Math.Sqrt(1 - val1));
+            double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Sin(dLon / 2) * Math.Sin(dLon / 2) * Math.Cos(lat1) * Math.Cos(lat2);
+            double c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
 
-            return R * val2; // Distance in KM
+            return R * c; // Distance in KM
         }
 
         private double DegreeToRadian(double angle)

@@ -77,7 +77,7 @@ namespace CALRENIA.Views
             gridDeliveryStatus.HeightRequest = (height / 100) * 9;
         }
 
-        async void checkinYY_Tapped(object sender, EventArgs e)
+        async void imgSafetyBoy_Tapped(object sender, EventArgs e)
         {
             await Navigation.PushAsync(new Safety(false));
         }
@@ -162,7 +162,7 @@ namespace CALRENIA.Views
                 DriverCheckin.TruckTypeCode = driverHomeVM.UserInfo.DriverInfo.TruckTypeCode;
                 DriverCheckin.TruckLicense = driverHomeVM.UserInfo.DriverInfo.TruckLicense;
                 DriverCheckin.CarrierCode = driverHomeVM.UserInfo.DriverInfo.CarrierCode;
-                var status1 = false;
+                var nearCheckInPoint = false;
                 var IsSelectShipping = false;
                 carrierLoad = shipmentSvc.GetCarrierByKey(DriverCheckin.CarrierCode);
                 double distance = 0.0;
@@ -199,18 +199,18 @@ namespace CALRENIA.Views
                         }
                         if (GetDistanceInKM(location.Latitude, location.Longitude, shippingPoint.Latitude, shippingPoint.Longitude) > Settings.CheckInDistance)
                         {
-                            status1 = false;
+                            nearCheckInPoint = false;
                         }
                         else
                         {
-                            status1 = true;
+                            nearCheckInPoint = true;
                         }
                     }
                     else
                     {
-                        status1 = true;
+                        nearCheckInPoint = true;
                     }
-                    if (status1)
+                    if (nearCheckInPoint)
                     {
                         if (!IsSelectShipping)
                         {

@@ -28,7 +28,7 @@ namespace CALRENIA.Views
             MessagingCenter.Unsubscribe<App>(Application.Current, "OnRefreshShipment");
             MessagingCenter.Subscribe<App>(Application.Current, "OnRefreshShipment", (sender) =>
             {
-                GetOnHandAsync();
+                GetOnHand();
             });
         }
         
@@ -52,7 +52,7 @@ namespace CALRENIA.Views
             }
         }
 
-        private void GetOnHandAsync()
+        private void GetOnHand()
         {
             try
             {

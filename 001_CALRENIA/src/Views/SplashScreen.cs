@@ -79,21 +79,21 @@ namespace CALRENIA.Views
                 var _token = DependencyService.Get<INotificationInstance>().GetDeviceToken();
 
                 var _authorizService = new AuthorizService();
-                var loginFlag = _authorizService.GetUserInfo(Settings.UserName, Settings.Password, _token);
+                var userInfo = _authorizService.GetUserInfo(Settings.UserName, Settings.Password, _token);
 
-                if (loginFlag.IsAuthorize)
+                if (userInfo.IsAuthorize)
                 {
-                    App.SetApplicationProperty(App.UserInfo, loginFlag);
+                    App.SetApplicationProperty(App.UserInfo, userInfo);
 
                     //เซ็ตค่าให้รู้ว่าล็อกอินเสร็จแล้ว
-                    Settings.UserName = loginFlag.UserName;
-                    Settings.Password = loginFlag.Password;
-                    Settings.BearerToken = loginFlag.BearerToken;
-                    Settings.TruckLicense = loginFlag.DriverInfo.TruckLicense;
-                    Settings.DriverLicense = loginFlag.DriverInfo.CitizenId;
-                    Settings.DriverName = loginFlag.FullName;
-                    Settings.CheckInDistance = loginFlag.CheckInDistance;
-                    Settings.DeviceID = loginFlag.DeviceID;
+                    Settings.UserName = userInfo.UserName;
+                    Settings.Password = userInfo.Password;
+                    Settings.BearerToken = userInfo.BearerToken;
+                    Settings.TruckLicense = userInfo.DriverInfo.TruckLicense;
+                    Settings.DriverLicense = userInfo.DriverInfo.CitizenId;
+                    Settings.DriverName = userInfo.FullName;
+                    Settings.CheckInDistance = userInfo.CheckInDistance;
+                    Settings.DeviceID = userInfo.DeviceID;
 
                     Application.Current.MainPage = new NavigationPage(new DriverHome());
                 }

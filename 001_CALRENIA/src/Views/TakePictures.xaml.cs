@@ -153,8 +153,8 @@ namespace CALRENIA.Views
 
                         btnDelete.Clicked += async (s, EventArgs) =>
                         {
-                            var source = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
-                            if (source)
+                            var confirmDelete = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
+                            if (confirmDelete)
                             {
                                 truckRegisterPicF.ImageList.RemoveAt(stackPictFrontCar.Children.IndexOf(stackLayoutImg) - 1);
                                 stackPictFrontCar.Children.Remove(stackLayoutImg);
@@ -175,8 +175,6 @@ namespace CALRENIA.Views
                                 imageStream.CopyTo(memoryStream);
                                 ImageBytes = memoryStream.ToArray();
                             }
-
-                            var imageBytes = ImageBytes;
 
                             if (truckRegister == null)
                             {
@@ -302,8 +300,8 @@ namespace CALRENIA.Views
 
                         btnDelete.Clicked += async (s, EventArgs) =>
                         {
-                            var source = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
-                            if (source)
+                            var confirmDelete = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
+                            if (confirmDelete)
                             {
                                 truckRegister.ImageList.RemoveAt(stackPict.Children.IndexOf(stackLayoutImg) - 1);
                                 stackPict.Children.Remove(stackLayoutImg);
@@ -363,8 +361,6 @@ namespace CALRENIA.Views
                             imageStream.CopyTo(memoryStream);
                             ImageBytes = memoryStream.ToArray();
                         }
-
-                        var imageBytes = ImageBytes;
 
                         if (truckRegisterPicL == null)
                         {
@@ -450,8 +446,8 @@ namespace CALRENIA.Views
 
                         btnDelete.Clicked += async (s, EventArgs) =>
                         {
-                            var source = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
-                            if (source)
+                            var confirmDelete = await DisplayAlert("ต้องการลบรูปใช่หรือไม่", "", "ลบ", "ยกเลิก");
+                            if (confirmDelete)
                             {
                                 truckRegisterPicL.ImageList.RemoveAt(stackPictLL.Children.IndexOf(stackLayoutImg) - 1);
                                 stackPictLL.Children.Remove(stackLayoutImg);

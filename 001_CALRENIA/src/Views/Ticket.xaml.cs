@@ -17,21 +17,21 @@ namespace CALRENIA.Views
         {
             InitializeComponent();
 
-            ICheckInService Rcheckin = new CheckInService();
+            ICheckInService checkInService = new CheckInService();
             TicketModel ticket = new TicketModel();
             
-                RegisterModel R = new RegisterModel();
-                R = Rcheckin.GetQueuebyTruckLicense(TruckLicense,ShippingCode);
-                ticket.TruckLicense = R.TruckLicense;
-                ticket.DateTime = R.InQueueDate.ToString();
-                ticket.DockingNo = R.Location;
+                RegisterModel register = new RegisterModel();
+                register = checkInService.GetQueuebyTruckLicense(TruckLicense,ShippingCode);
+                ticket.TruckLicense = register.TruckLicense;
+                ticket.DateTime = register.InQueueDate.ToString();
+                ticket.DockingNo = register.Location;
             if (ticket.DockingNo=="")
             {
                 ticket.DockingNo = "";
             }
-                ticket.SeqNo = R.QueueSeqNo;
-                ticket.Minutes = R.QueueWait;
-                ticket.TicketNo = R.QueueCode;
+                ticket.SeqNo = register.QueueSeqNo;
+                ticket.Minutes = register.QueueWait;
+                ticket.TicketNo = register.QueueCode;
             if (DeliveryStatus == "WEIGHTIN" || DeliveryStatus == "LOADING")
             {
                 DeliveryStatus = "ASSIGNED";

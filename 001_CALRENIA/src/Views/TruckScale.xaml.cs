@@ -50,8 +50,8 @@ namespace CALRENIA.Views
             truckScale.TruckScaleNo = txtTruckScaleNumber.Text;
             truckScale.ShipmentNo = shipmentNO;
 
-            var resource = shimentSvc.TruckScale(truckScale);
-            if (await resource)
+            var truckScaleSaved = shimentSvc.TruckScale(truckScale);
+            if (await truckScaleSaved)
             {
                 var deliveryUpdate = shimentSvc.UpdateStatus(shipmentNO, "INTRANSIT", deliveryNotes, "", "", "");
                 if (await deliveryUpdate == "")

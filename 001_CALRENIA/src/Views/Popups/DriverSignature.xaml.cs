@@ -28,7 +28,7 @@ namespace CALRENIA.Views.Popups
         }
         async void BtnSave_Clicked(object sender, System.EventArgs e)
         {
-            ImageDataModel itemsChecker = new ImageDataModel();
+            ImageDataModel signatureImage = new ImageDataModel();
             try
             {
                 using var imagestream = await sigPad.GetImageStreamAsync(SignaturePad.Forms.SignatureImageFormat.Png);
@@ -43,18 +43,18 @@ namespace CALRENIA.Views.Popups
                     }
                     imageByte = ms.ToArray();
                 }
-                itemsChecker.ContentType = ".png";
-                itemsChecker.ImageType = "SIG";
-                itemsChecker.FileName = "Signature.png";
-                itemsChecker.FileSize = imagestream.Length;
-                itemsChecker.ImageBytes = imageByte;
+                signatureImage.ContentType = ".png";
+                signatureImage.ImageType = "SIG";
+                signatureImage.FileName = "Signature.png";
+                signatureImage.FileSize = imagestream.Length;
+                signatureImage.ImageBytes = imageByte;
             }
             catch (Exception)
             {
-                itemsChecker = null;
+                signatureImage = null;
             }
 
-            MessagingCenter.Send(this, "IsConfirm", itemsChecker);
+            MessagingCenter.Send(this, "IsConfirm", signatureImage);
             await PopupNavigation.Instance.PopAsync();
         }
     }
