@@ -174,6 +174,7 @@ namespace CALRENIA.Tests
             using var h = Prasit("LOADED", st => st.Driver("1100100000037").DeliveryStatus = "LOADING");
             Origin(h);
             Assert.IsType<ScanningPage>(h.Page);
+            Assert.Equal("ขึ้นสินค้าเสร็จ", h.Text("lblJobstatus"));
             h.Shows("scan LOADED", Scan("SaveSuccessfully"));
             h.WaitPage<DriverHome>();
             Assert.Equal(("LOADED", "LOADED"), Status(h));
